@@ -10,7 +10,6 @@ namespace tactical.storeandaccount
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.SceneManagement;
-	using tactical.progressloading;
 	using tactical.persistentstorage;
 
 	/// <summary>

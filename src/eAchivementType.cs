@@ -1,0 +1,17 @@
+/// <summary>
+/// Achievement categories. GamePlayerStats.AchivementValueList holds one counter per type, at the
+/// type's index; AchivementPollingStation raises them.
+/// </summary>
+public enum eAchivementType
+{
+	MiniGunMissionPlayed,
+	GunMissonPlayed,
+	WaveMissionPlayed,
+	ChapterFinished,
+	FinishInLessThen15Seconds,
+	ScannerUsed,
+	EnemiesKilled,
+	WeapondsMaxUpgraded,
+	// Index 8: the rifle store reads GamePlayerStats.AchivementValueList[8] after counting a gun.
+	GunCollected,
+}

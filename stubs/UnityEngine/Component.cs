@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Component (Unity engine API): something attached to a GameObject.
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_GameObject;
+
+		public GameObject gameObject { get { return m_GameObject; } }
+
+		public Transform transform { get { return m_GameObject.m_Transform; } }
+
+		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+
+		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+
+		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+
+		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+
+		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+	}
+}

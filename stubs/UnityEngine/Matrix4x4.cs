@@ -1,0 +1,112 @@
+// Stand-in for UnityEngine.Matrix4x4 (Unity engine API): affine transform matrices (mRowColumn fields, column vectors).
+using System;
+
+namespace UnityEngine
+{
+	public struct Matrix4x4
+	{
+		public float m00, m01, m02, m03;
+		public float m10, m11, m12, m13;
+		public float m20, m21, m22, m23;
+		public float m30, m31, m32, m33;
+
+		public static Matrix4x4 identity
+		{
+			get
+			{
+				Matrix4x4 m = new Matrix4x4();
+				m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f;
+				return m;
+			}
+		}
+
+		// Translation * rotation * scale: scales first, then rotates, then moves.
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			Vector3 xa = q * new Vector3(s.x, 0f, 0f);
+			Vector3 ya = q * new Vector3(0f, s.y, 0f);
+			Vector3 za = q * new Vector3(0f, 0f, s.z);
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = xa.x; m.m01 = ya.x; m.m02 = za.x; m.m03 = pos.x;
+			m.m10 = xa.y; m.m11 = ya.y; m.m12 = za.y; m.m13 = pos.y;
+			m.m20 = xa.z; m.m21 = ya.z; m.m22 = za.z; m.m23 = pos.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public Vector3 MultiplyPoint3x4(Vector3 p)
+		{
+			return new Vector3(
+				m00 * p.x + m01 * p.y + m02 * p.z + m03,
+				m10 * p.x + m11 * p.y + m12 * p.z + m13,
+				m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		}
+
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(
+				m00 * v.x + m01 * v.y + m02 * v.z,
+				m10 * v.x + m11 * v.y + m12 * v.z,
+				m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		// Inverse of an affine matrix (bottom row 0 0 0 1).
+		public Matrix4x4 inverse
+		{
+			get
+			{
+				float c00 = m11 * m22 - m12 * m21;
+				float c01 = m12 * m20 - m10 * m22;
+				float c02 = m10 * m21 - m11 * m20;
+				float det = m00 * c00 + m01 * c01 + m02 * c02;
+				float d = 1f / det;
+				Matrix4x4 r = new Matrix4x4();
+				r.m00 = c00 * d;
+				r.m01 = (m02 * m21 - m01 * m22) * d;
+				r.m02 = (m01 * m12 - m02 * m11) * d;
+				r.m10 = c01 * d;
+				r.m11 = (m00 * m22 - m02 * m20) * d;
+				r.m12 = (m02 * m10 - m00 * m12) * d;
+				r.m20 = c02 * d;
+				r.m21 = (m01 * m20 - m00 * m21) * d;
+				r.m22 = (m00 * m11 - m01 * m10) * d;
+				Vector3 t = r.MultiplyVector(new Vector3(m03, m13, m23));
+				r.m03 = -t.x; r.m13 = -t.y; r.m23 = -t.z;
+				r.m33 = 1f;
+				return r;
+			}
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			Matrix4x4 r = new Matrix4x4();
+			r.m00 = a.m00 * b.m00 + a.m01 * b.m10 + a.m02 * b.m20 + a.m03 * b.m30;
+			r.m01 = a.m00 * b.m01 + a.m01 * b.m11 + a.m02 * b.m21 + a.m03 * b.m31;
+			r.m02 = a.m00 * b.m02 + a.m01 * b.m12 + a.m02 * b.m22 + a.m03 * b.m32;
+			r.m03 = a.m00 * b.m03 + a.m01 * b.m13 + a.m02 * b.m23 + a.m03 * b.m33;
+			r.m10 = a.m10 * b.m00 + a.m11 * b.m10 + a.m12 * b.m20 + a.m13 * b.m30;
+			r.m11 = a.m10 * b.m01 + a.m11 * b.m11 + a.m12 * b.m21 + a.m13 * b.m31;
+			r.m12 = a.m10 * b.m02 + a.m11 * b.m12 + a.m12 * b.m22 + a.m13 * b.m32;
+			r.m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m12 * b.m23 + a.m13 * b.m33;
+			r.m20 = a.m20 * b.m00 + a.m21 * b.m10 + a.m22 * b.m20 + a.m23 * b.m30;
+			r.m21 = a.m20 * b.m01 + a.m21 * b.m11 + a.m22 * b.m21 + a.m23 * b.m31;
+			r.m22 = a.m20 * b.m02 + a.m21 * b.m12 + a.m22 * b.m22 + a.m23 * b.m32;
+			r.m23 = a.m20 * b.m03 + a.m21 * b.m13 + a.m22 * b.m23 + a.m23 * b.m33;
+			r.m30 = a.m30 * b.m00 + a.m31 * b.m10 + a.m32 * b.m20 + a.m33 * b.m30;
+			r.m31 = a.m30 * b.m01 + a.m31 * b.m11 + a.m32 * b.m21 + a.m33 * b.m31;
+			r.m32 = a.m30 * b.m02 + a.m31 * b.m12 + a.m32 * b.m22 + a.m33 * b.m32;
+			r.m33 = a.m30 * b.m03 + a.m31 * b.m13 + a.m32 * b.m23 + a.m33 * b.m33;
+			return r;
+		}
+
+		// Direction of a surface normal after this transform (inverse transpose), normalised.
+		internal Vector3 MultiplyNormal(Vector3 n)
+		{
+			Matrix4x4 inv = inverse;
+			return new Vector3(
+				inv.m00 * n.x + inv.m10 * n.y + inv.m20 * n.z,
+				inv.m01 * n.x + inv.m11 * n.y + inv.m21 * n.z,
+				inv.m02 * n.x + inv.m12 * n.y + inv.m22 * n.z).normalized;
+		}
+	}
+}

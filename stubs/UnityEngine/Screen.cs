@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.Screen (Unity engine API): the screen size in pixels, set by the host.
+namespace UnityEngine
+{
+	public sealed class Screen
+	{
+		internal static int s_Width = 1280;
+		internal static int s_Height = 720;
+
+		public static int width { get { return s_Width; } }
+		public static int height { get { return s_Height; } }
+	}
+}
