@@ -16,7 +16,8 @@ namespace UnityEngine.Purchasing
 		{
 			BillingService.Later(() => {
 				Dictionary<string, ProductMetadata> catalogue = JsonSerializer.Deserialize<Dictionary<string, ProductMetadata>>(
-					File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Purchasing", "catalogue.json")));
+					File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Purchasing", "catalogue.json")),
+					new JsonSerializerOptions { ReadCommentHandling = JsonCommentHandling.Skip });
 				Product[] products = builder.products
 					.Where(d => catalogue.ContainsKey(d.id))
 					.Select(d => new Product(d, catalogue[d.id]))

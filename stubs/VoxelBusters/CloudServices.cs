@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters.NativePlugins.CloudServices (Native Plugins cloud key-value store): the signed-in user's cloud is a JSON file in Application.persistentDataPath; Synchronise pushes local changes, pulls the rest and answers on a later frame.
+// Stand-in for VoxelBusters.NativePlugins.CloudServices (Native Plugins cloud key-value store): the signed-in user's cloud is a JSON file in Application.persistentDataPath; Synchronise pushes local changes, pulls the rest and answers on a later frame; this device's copy, unsent changes too, is kept in cloud_device_<user>.json across restarts.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +36,33 @@ namespace VoxelBusters.NativePlugins
 				userId = user;
 				values.Clear();
 				localChanges.Clear();
+				if (File.Exists(DevicePath()))
+				{
+					DeviceCopy copy = JsonSerializer.Deserialize<DeviceCopy>(File.ReadAllText(DevicePath()));
+					foreach (KeyValuePair<string, JsonElement> pair in copy.Values)
+					{
+						values[pair.Key] = pair.Value;
+					}
+					localChanges.UnionWith(copy.Changes);
+				}
 			}
+		}
+
+		// What a device store keeps on disk: its values and the changes not yet sent.
+		private class DeviceCopy
+		{
+			public Dictionary<string, JsonElement> Values { get; set; }
+			public List<string> Changes { get; set; }
+		}
+
+		private string DevicePath()
+		{
+			return Path.Combine(Application.persistentDataPath, "cloud_device_" + (userId ?? NPBinding.GameServices.LocalUser.Identifier) + ".json");
+		}
+
+		private void SaveDeviceCopy()
+		{
+			File.WriteAllText(DevicePath(), JsonSerializer.Serialize(new DeviceCopy { Values = values, Changes = localChanges.ToList() }));
 		}
 
 		public virtual bool Synchronise()
@@ -94,6 +120,8 @@ namespace VoxelBusters.NativePlugins
 				values.Remove(key);
 				changedKeys.Add(key);
 			}
+
+			SaveDeviceCopy();
 
 			if (changedKeys.Count > 0 && KeyValueStoreDidChangeExternallyEvent != null)
 			{
@@ -168,12 +196,14 @@ namespace VoxelBusters.NativePlugins
 		{
 			values.Remove(_key);
 			localChanges.Add(_key);
+			SaveDeviceCopy();
 		}
 
 		private void Set(string key, object value)
 		{
 			values[key] = JsonSerializer.SerializeToElement<object>(value);
 			localChanges.Add(key);
+			SaveDeviceCopy();
 		}
 
 		// A stored number comes back as a long when whole, else as a double.

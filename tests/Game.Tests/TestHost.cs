@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +30,18 @@ namespace Game.Tests
 		protected static void ResetStatics(params Type[] types)
 		{
 			foreach (Type type in types)
-				type.TypeInitializer?.Invoke(null, null);
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				if (type.TypeInitializer == null)
+					continue;
+				DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
 		}
 
 		protected static void Steps(int frames, float seconds = 1f / 60f)

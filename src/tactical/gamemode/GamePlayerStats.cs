@@ -111,16 +111,18 @@ namespace tactical.gamemode
 
 		/// <summary>
 		/// Star record per scene name, "name:bits" entries separated by ';'. The bits hold one
-		/// star per byte (see SummaryScreen); a scene never won has none.
+		/// star per byte (see SummaryScreen); a scene never won has none. It starts as ";" (no
+		/// entries) because the local save file treats an empty value as corrupted.
 		/// </summary>
 		[PersistentState(StorageType.STORAGE_CLOUD)]
-		public static string SceneProgressData = string.Empty;
+		public static string SceneProgressData = ";";
 
 		/// <summary>
 		/// Found secret keys per scene name, "name:bits" entries separated by ';', one bit per key.
+		/// Starts as ";" (no entries), as SceneProgressData does.
 		/// </summary>
 		[PersistentState(StorageType.STORAGE_CLOUD)]
-		public static string SceneKeyProgressData = string.Empty;
+		public static string SceneKeyProgressData = ";";
 
 		//---------------------------------------------------------------------
 		// Soft boosts

@@ -99,9 +99,7 @@ namespace tactical.storeandaccount
 
             TimeSpan difference = currentDate.Subtract(oldDate);
 
-            // Milliseconds is only the 0–999 component of the TimeSpan, not the total. A frame gap
-            // of 1.2 s adds 0.2 s.
-            timeDifference = (double)difference.Milliseconds/1000;
+            timeDifference = difference.TotalSeconds;
 
             timer += timeDifference;
 
