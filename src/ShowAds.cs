@@ -23,8 +23,8 @@ public class ShowAds : MonoBehaviour
     private MenuManager menuManager;
     private PauseGame pauseGame;
     /// <summary>
-    /// Blocks a second ad request until a result callback arrives. ShowDefaultAd passes no
-    /// callback, so after it this flag stays set.
+    /// Blocks a second ad request until a result callback arrives; ShowDefaultAd hands its
+    /// result to HandleShowResult.
     /// </summary>
     private bool clickedAd;
 
@@ -57,7 +57,7 @@ public class ShowAds : MonoBehaviour
         }
 
         clickedAd = true;
-        Advertisement.Show();
+        Advertisement.Show(new ShowOptions { resultCallback = HandleShowResult });
     }
 
     /// <summary>

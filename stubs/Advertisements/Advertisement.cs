@@ -34,11 +34,6 @@ namespace UnityEngine.Advertisements
 			return AdPlayer.Instance.gameId != null;
 		}
 
-		public static void Show()
-		{
-			Show(null, null);
-		}
-
 		public static void Show(ShowOptions showOptions)
 		{
 			Show(null, showOptions);

@@ -199,7 +199,9 @@ namespace UnityEngine
 					s_PendingStart.RemoveAt(i);
 					continue;
 				}
-				if (!b.m_EnabledState)
+				// A script whose object is to be destroyed this frame (a duplicate that destroyed
+				// itself in Awake) never starts.
+				if (!b.m_EnabledState || DestroyPending(b))
 				{
 					i++;
 					continue;
@@ -209,6 +211,18 @@ namespace UnityEngine
 				if (Send(b, "Start") is IEnumerator routine)
 					StartCoroutine(b, routine, null);
 			}
+		}
+
+		private static bool DestroyPending(MonoBehaviour b)
+		{
+			if (s_PendingDestroy.Contains(b))
+				return true;
+			for (Transform t = b.m_GameObject.m_Transform; t != null; t = t.m_Parent)
+			{
+				if (s_PendingDestroy.Contains(t.m_GameObject))
+					return true;
+			}
+			return false;
 		}
 
 		private static void SendToStarted(string message)

@@ -43,15 +43,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CreateKeepsOnlyThePreviousRunAsBackup()
+		public void CreateKeepsOnlyThePreviousRunAsBackupAndFramesDetailedHeaders()
 		{
 			Run(false, "run 1");
 			Run(false, "run 2");
 			Assert.Equal("run 1", Read("game (Backup).log")[1]);
+			GameLog.GameLogType = GameLog.GameLogTypes.LogfileDetailed;
 			Run(false, "run 3");
 
 			Assert.Equal(new[] { "run 2" }, Read("game (Backup).log")[1..]);
-			Assert.Equal(new[] { "run 3" }, Read("game.log")[1..]);
+			string[] lines = Read("game.log");
+			Assert.StartsWith("- Logfile created at: ", lines[1]);
+			Assert.Equal(new[] { lines[0], "run 3" }, lines[2..]);
 		}
 
 		[Theory]

@@ -158,7 +158,6 @@ namespace Game.Tests
 			Assert.Equal(("UPGRADE", "400", "EQUIPPED"), (buyText.text, singleText.text, box.equipText.text));
 			Assert.Equal("150 + <color=#5AFFA0FF>15</Color>", box.dmgLevelText.text);
 
-			Steps(60);
 			Buy();
 			Assert.Equal((100, 2), (GamePlayerStats.CashCurrency, GamePlayerStats.weaponLevels[1]));
 			Assert.True(upgradeFx.isPlaying);
@@ -167,6 +166,7 @@ namespace Game.Tests
 			Assert.Equal((100, 2), (GamePlayerStats.CashCurrency, GamePlayerStats.weaponLevels[1]));
 			Assert.True(buyCashPopUp.IsOpen);
 
+			Steps(60); // the upgrade effect holds input for a second
 			Press(KeyCode.A);
 			Assert.Equal("EQUIP", box.equipText.text);
 			store.EquipClicked();
@@ -174,15 +174,15 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(2, 9999, 39, "BUY_RUBIES")]
-		[InlineData(3, 5999, 60, "BUY_CASH")]
-		[InlineData(3, 6000, 59, "BUY_RUBIES")]
-		[InlineData(3, 6000, 60, null)]
-		public void BuyingSpendsCashAndDiamondsOnlyWhenBothSuffice(int rifle, int cash, int diamonds, string popUp)
+		[InlineData(2, 9999, 39, "40", "BUY_RUBIES")]
+		[InlineData(3, 5999, 60, "6000+60", "BUY_CASH")]
+		[InlineData(3, 6000, 59, "6000+60", "BUY_RUBIES")]
+		[InlineData(3, 6000, 60, "6000+60", null)]
+		public void BuyingSpendsCashAndDiamondsOnlyWhenBothSuffice(int rifle, int cash, int diamonds, string price, string popUp)
 		{
 			Open(cash, diamonds);
-			Steps(240);
 			Press(KeyCode.D, rifle);
+			Assert.Equal(price, singleText.gameObject.activeSelf ? singleText.text : doubleCash.text + "+" + doubleDiamonds.text);
 			Buy();
 			bool bought = popUp == null;
 			Assert.Equal(bought ? (0, 0, 1) : (cash, diamonds, 0), (GamePlayerStats.CashCurrency, GamePlayerStats.RubyCurrency, GamePlayerStats.weaponLevels[rifle]));
@@ -211,7 +211,7 @@ namespace Game.Tests
 		[InlineData(true, "Purchase successful!", 1)]
 		public void ARealMoneyRifleIsBoughtOnlyWhenTheStorePays(bool approve, string toast, int level)
 		{
-			Open(100000, 1000);
+			Open(9999, 999);
 			Press(KeyCode.D, 4);
 			Assert.Equal(("Longbow", "USD 2.99"), (box.weaponNameText.text, moneyText.text));
 
@@ -220,7 +220,7 @@ namespace Game.Tests
 			Buy();
 			Assert.Equal(toast, Toast());
 			Assert.Equal((level, level == 1 ? 4 : 0), (GamePlayerStats.weaponLevels[4], GamePlayerStats.WeaponSelectedID));
-			Assert.Equal((100000, 1000), (GamePlayerStats.CashCurrency, GamePlayerStats.RubyCurrency));
+			Assert.Equal((9999, 999), (GamePlayerStats.CashCurrency, GamePlayerStats.RubyCurrency));
 		}
 
 		[Fact]

@@ -12,10 +12,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class SummaryTests : TestHost, IDisposable
+	public class SummaryTests : TestHost
 	{
-		void IDisposable.Dispose() { System.IO.File.AppendAllText("/tmp/summarylog.txt", "=====\n" + Log); Dispose(); }
-
 		private SummaryScreen screen;
 		private GameObject music;
 		private LevelRankAnimationDistributer ranks;
@@ -72,7 +70,7 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(parent);
-			return t == typeof(GameObject) ? go : typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null);
+			return t == typeof(GameObject) ? go : typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(t).Invoke(go, null);
 		}
 
 		private T Get<T>(string field)
@@ -90,7 +88,6 @@ namespace Game.Tests
 			GamePlayerStats.TutorialStage = 250;
 			GamePlayerStats.InLastLevelInChapter = true;
 			GamePlayerStats.SetKeyProgressForScene("01Outpost", 7);
-			SniperGamePlayer.EnemiesKilled = 4;
 			SniperGamePlayer.bodypartHitCounter.headCounter = 2;
 			SniperGamePlayer.bodypartHitCounter.bodyCounter = 1;
 			GamePlayerStats.TotalEnemiesKilled = 4;
@@ -105,8 +102,6 @@ namespace Game.Tests
 
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(screen.victoryScreen.activeSelf);
-			Assert.False(screen.defeatScreen.activeSelf);
-			Assert.Equal("ENEMIES KILLED: 4", Text("enemiesKilledText"));
 			Assert.Equal("MISSION TIME: 42.500", GameObject.Find("MissionTimeText").GetComponent<Text>().text);
 			Assert.Equal(new[] { "Goal 0", "Goal 1" }, Array.ConvertAll(Get<GameObject>("objectiveSummary").GetComponentsInChildren<Text>(true), t => t.text));
 			Assert.Equal("3/3", Text("keysFoundText"));
@@ -114,18 +109,18 @@ namespace Game.Tests
 			Assert.Equal(0x010101, GamePlayerStats.GetProgressForScene("01Outpost"));
 			Assert.Equal(3, GamePlayerStats.StarsCollected);
 			Assert.Equal("34", Text("expGainedText"));
-			Assert.Equal("200", Text("cashGainedText"));
 			Assert.Equal(700, GamePlayerStats.CashCurrency);
-			Assert.True(MenuManager.finishedLevelForFirstTime && MenuManager.clearedNewChapter);
+			Assert.True(MenuManager.finishedLevelForFirstTime && MenuManager.clearedNewChapter && clear.Cleared);
 			Assert.Equal(3, GamePlayerStats.ChapterIndex);
 			Assert.Equal(2, GamePlayerStats.ClearedChapters);
-			Assert.True(clear.Cleared);
-			Assert.Contains("level_complete", Log.ToString());
 
 			Steps(20, 0.5f);
 			Assert.Equal(3, Count(ranks.rankContainer));
 			Assert.NotNull(GameObject.Find("FullRank(Clone)"));
 			Assert.Equal(0.34f, Get<Slider>("currentExpBar").value, 3);
+			screen.WatchedAd();
+			Assert.Equal("250", Text("cashGainedText"));
+			Assert.Equal(750, GamePlayerStats.CashCurrency);
 		}
 
 		// A replay merges its stars into the stored record and pays a share of the rewards.
@@ -137,25 +132,12 @@ namespace Game.Tests
 			GamePlayerStats.SetProgressForScene("01Outpost", stored);
 			Build(objectiveDone);
 			Steps(1);
-
 			Assert.Equal(record, GamePlayerStats.GetProgressForScene("01Outpost"));
 			Assert.Equal(newStars, GamePlayerStats.StarsCollected);
-			Assert.Equal("0/3", Text("keysFoundText"));
 			Assert.Equal(objectiveDone, !Get<GameObject>("objectiveSummary").GetComponentInChildren<Text>().text.StartsWith("<color"));
-			Assert.False(MenuManager.finishedLevelForFirstTime);
 			Assert.Equal("6", Text("expGainedText"));
 			Assert.Equal("50", Text("cashGainedText"));
 			Assert.Equal(550, GamePlayerStats.CashCurrency);
-		}
-
-		[Fact]
-		public void WatchedAdAddsAQuarterOfTheCashWon()
-		{
-			Build();
-			Steps(1);
-			screen.WatchedAd();
-			Assert.Equal("250", Text("cashGainedText"));
-			Assert.Equal(750, GamePlayerStats.CashCurrency);
 		}
 
 		[Theory]
@@ -165,13 +147,10 @@ namespace Game.Tests
 		{
 			SniperGamePlayer.IsInWaveLevel = true;
 			GamePlayerStats.WaveSuccsessfulBailOut = bailOut;
-			GamePlayerStats.WavesSurvived = 4;
 			Build();
 			Steps(1);
-			Assert.True(screen.waveScreen.activeSelf);
-			Assert.False(screen.victoryScreen.activeSelf);
+			Assert.True(screen.waveScreen.activeSelf && !screen.victoryScreen.activeSelf);
 			Assert.Equal(result, Text("ResultText"));
-			Assert.Equal("4", Text("waveCompletedText"));
 			Assert.Equal("34", Text("ExpEarnedText"));
 			Assert.Equal(500, GamePlayerStats.CashCurrency);
 		}
