@@ -28,6 +28,8 @@ public static class Program
 		dataFolder = Path.GetFullPath(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "data"));
 		Directory.CreateDirectory(dataFolder);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataFolder);
+		if (Environment.GetEnvironmentVariable("WAR_EFFORT_SERVER") == null)
+			Environment.SetEnvironmentVariable("WAR_EFFORT_SERVER", "127.0.0.1");
 		EngineHost.SetPlatform(platform);
 
 		Scenes.RegisterAll();

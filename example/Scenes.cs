@@ -79,6 +79,16 @@ public static class Scenes
 		AccountTimer accountTimer = timer.AddComponent<AccountTimer>();
 		EngineHost.SetField(accountTimer, "menuManager", menuManager);
 		timer.SetActive(true);
+
+		// The war effort: the weekly mission text and the connection to the score server.
+		GameObject weekly = new GameObject("WeeklyMissionManager");
+		weekly.SetActive(false);
+		EngineHost.SetField(weekly.AddComponent<WeeklyMissionManager>(), "missionText", Child<Text>("MissionText", weekly.transform));
+		weekly.SetActive(true);
+
+		GameObject network = new GameObject("NetworkManager");
+		network.AddComponent<NetworkManager>();
+		network.AddComponent<ClientHandelData>();
 	}
 
 	// The panel object of a fading full-screen panel (hidden at start) with its background

@@ -69,7 +69,7 @@ public class ByteBuffer
 	public long ReadLong(bool advance = true)
 	{
 		long value = BitConverter.ToInt64(buff.GetRange(readPos, 8).ToArray(), 0);
-		if (true)
+		if (advance)
 		{
 			readPos += 8;
 		}

@@ -36,7 +36,7 @@ namespace Game.Tests
 
 		// The level's SceneCommon with its children, each set up the other way round from what the
 		// scene type wants, so every one must be switched.
-		private void Build(SceneType type, bool waves = false, bool objective = false)
+		private GameObject Build(SceneType type, bool waves = false, bool objective = false, bool wake = true)
 		{
 			if (waves)
 				new GameObject("EnemyWaves").AddComponent<EnemyWaveController>();
@@ -57,7 +57,8 @@ namespace Game.Tests
 				}
 			}
 			EngineHost.SetField(root.AddComponent<SceneCommon>(), "sceneType", type);
-			root.SetActive(true);
+			root.SetActive(wake);
+			return root;
 		}
 
 		private bool On(string child) { return scene.Find(child).gameObject.activeSelf; }
@@ -116,7 +117,9 @@ namespace Game.Tests
 		{
 			SniperGameMode.IsInSummary = type == SceneType.SCENE_SNIPER;
 			GunshipGameMode.IsInSummary = type == SceneType.SCENE_GUNSHIP;
-			Build(type);
+			GameObject root = Build(type, wake: false);
+			scene.Find("_BlackScreen").gameObject.SetActive(true);
+			root.SetActive(true);
 			Assert.False(On("_BlackScreen"));
 		}
 
