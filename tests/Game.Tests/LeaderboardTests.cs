@@ -10,29 +10,28 @@ namespace Game.Tests
 {
 	public class LeaderboardTests : TestHost
 	{
-		private GameObject panel;
+		private LeaderBoardHandler handler;
+		private LeaderBoardPanelHandler panel;
 
 		public LeaderboardTests()
 		{
 			ResetStatics(typeof(AccountManager), typeof(LeaderBoardHandler));
 			EngineHost.SetPlatform(RuntimePlatform.Android);
-			// The menu scene after sign-in: the handler and a closed panel for the regional board.
+			// The menu scene after sign-in: the handler (two scores a page) and a closed panel for the regional board.
 			EngineHost.RegisterScene("ProgressLoadScene", () => {
 				GameObject go = new GameObject("LeaderBoards");
 				go.SetActive(false);
-				EngineHost.SetField(go.AddComponent<LeaderBoardHandler>(), "maxResultsPerPage", 2);
+				handler = go.AddComponent<LeaderBoardHandler>();
+				EngineHost.SetField(handler, "maxResultsPerPage", 2);
 				go.SetActive(true);
-				panel = new GameObject("RegionalPanel");
-				panel.SetActive(false);
-				panel.AddComponent<LeaderBoardPanelHandler>();
+				panel = new GameObject("RegionalPanel").AddComponent<LeaderBoardPanelHandler>();
+				panel.gameObject.SetActive(false);
 			});
 		}
 
-		// The device's player signs in, then the sign-in scene hands on to the menu.
+		// The device's player (id, region) signs in; the first time, the sign-in scene then hands on to the menu.
 		private static void SignIn(string id, string culture = "de-DE")
 		{
-			string oldId = Environment.GetEnvironmentVariable("LOCAL_USER_ID");
-			string oldName = Environment.GetEnvironmentVariable("LOCAL_USER_NAME");
 			CultureInfo oldCulture = CultureInfo.CurrentCulture;
 			try
 			{
@@ -49,30 +48,57 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Environment.SetEnvironmentVariable("LOCAL_USER_ID", oldId);
-				Environment.SetEnvironmentVariable("LOCAL_USER_NAME", oldName);
+				Environment.SetEnvironmentVariable("LOCAL_USER_ID", null);
+				Environment.SetEnvironmentVariable("LOCAL_USER_NAME", null);
 				CultureInfo.CurrentCulture = oldCulture;
 			}
 		}
 
-		[Fact]
-		public void Explore()
+		private string Shown(Action show)
 		{
-			SignIn("ann");
-			LeaderBoardHandler.PostScore(300);
+			int start = Log.ToString().Length;
+			show();
 			Steps(2);
+			return Log.ToString().Substring(start);
+		}
+
+		[Fact]
+		public void PostedScoresShowInOrderCentredOnThePlayer()
+		{
 			SignIn("bob");
 			LeaderBoardHandler.PostScore(900);
 			Steps(2);
 			SignIn("cid");
 			LeaderBoardHandler.PostScore(500);
 			Steps(2);
-			panel.SetActive(true);
+			SignIn("ann");
+			EngineHost.SetField(panel, "scoreToPost", 300L);
+			EngineHost.SetField(panel, "postScore", true);
+			Steps(3);
+			Assert.Contains("Leaderboard: Done posting score on global leaderboard", Log.ToString());
+
+			string regional = Shown(() => panel.gameObject.SetActive(true));
+			Assert.Contains("Leaderboard: European Leaderboard (2 scores)\nLeaderboard: 2. cidName 500\nLeaderboard: 3. annName 300\nLeaderboard: Your rank is 3 with 300", regional.Replace("\r", ""));
+
+			EngineHost.SetField(handler, "centerScore", false);
+			string world = Shown(() => LeaderBoardHandler.ShowLeaderboard(LeaderBoardHandler.LeaderboardType.LEADERBOARD_GLOBAL));
+			Assert.Contains("Leaderboard: World Leaderboard (2 scores)\nLeaderboard: 1. bobName 900\nLeaderboard: 2. cidName 500\nLeaderboard: Your rank is 3 with 300", world.Replace("\r", ""));
+		}
+
+		[Theory]
+		[InlineData("de-DE", -1, "European Leaderboard")]
+		[InlineData("pt-BR", -1, "South American Leaderboard")]
+		[InlineData("en-AQ", -1, "World Leaderboard")]
+		[InlineData("en-AQ", 3, "Asian Leaderboard")]
+		public void RegionalBoardFollowsTheStoredChoiceElseTheDeviceRegion(string culture, int stored, string board)
+		{
+			if (stored >= 0)
+				PlayerPrefs.SetInt("SelectedRegion", stored);
+			SignIn("ann", culture);
+			LeaderBoardHandler.PostScore(100);
 			Steps(2);
-			EngineHost.SetField(UnityEngine.Object.FindObjectOfType<LeaderBoardHandler>(), "centerScore", false);
-			LeaderBoardHandler.ShowLeaderboard(LeaderBoardHandler.LeaderboardType.LEADERBOARD_GLOBAL);
-			Steps(2);
-			System.IO.File.WriteAllText("/tmp/explore/lb.log", Log.ToString());
+			Assert.Contains("Leaderboard: Post score 100 for regional leaderboard:" + board, Log.ToString());
+			Assert.Contains("Leaderboard: Done posting score on regional leaderboard", Log.ToString());
 		}
 	}
 }

@@ -30,10 +30,6 @@ namespace tactical.menu
 					}
 					return (int)localRegion;
 				}
-				set
-				{
-					PlayerPrefs.SetInt(SelectedRegionKey, value);
-				}
 			}
 		}
 

@@ -123,7 +123,7 @@ namespace tactical.persistentstorage
                 byte[] plainTextBytes = new byte[cipherTextBytes.Length];
 
                 // Start decrypting.
-                int decyptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                int decyptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
 
                 // Release memory stream.
                 memoryStream.Close();
