@@ -72,11 +72,13 @@ namespace Game.Tests
 			LeaderBoardHandler.PostScore(500);
 			Steps(2);
 			SignIn("ann");
+			Assert.Contains("Leaderboard: You have no score on this leaderboard", Shown(() => panel.gameObject.SetActive(true)));
 			EngineHost.SetField(panel, "scoreToPost", 300L);
 			EngineHost.SetField(panel, "postScore", true);
 			Steps(3);
 			Assert.Contains("Leaderboard: Done posting score on global leaderboard", Log.ToString());
 
+			panel.gameObject.SetActive(false);
 			string regional = Shown(() => panel.gameObject.SetActive(true));
 			Assert.Contains("Leaderboard: European Leaderboard (2 scores)\nLeaderboard: 2. cidName 500\nLeaderboard: 3. annName 300\nLeaderboard: Your rank is 3 with 300", regional.Replace("\r", ""));
 
