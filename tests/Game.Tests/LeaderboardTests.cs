@@ -33,6 +33,7 @@ namespace Game.Tests
 		private static void SignIn(string id, string culture = "de-DE")
 		{
 			CultureInfo oldCulture = CultureInfo.CurrentCulture;
+			string oldId = Environment.GetEnvironmentVariable("LOCAL_USER_ID"), oldName = Environment.GetEnvironmentVariable("LOCAL_USER_NAME");
 			try
 			{
 				Environment.SetEnvironmentVariable("LOCAL_USER_ID", id);
@@ -48,8 +49,8 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Environment.SetEnvironmentVariable("LOCAL_USER_ID", null);
-				Environment.SetEnvironmentVariable("LOCAL_USER_NAME", null);
+				Environment.SetEnvironmentVariable("LOCAL_USER_ID", oldId);
+				Environment.SetEnvironmentVariable("LOCAL_USER_NAME", oldName);
 				CultureInfo.CurrentCulture = oldCulture;
 			}
 		}
