@@ -52,26 +52,10 @@ namespace UnityEngine.Advertisements
 	}
 
 	// The ad service's hidden object: holds its state and plays an ad for one frame.
-	internal class AdPlayer : MonoBehaviour
+	internal class AdPlayer : Stubs.ServiceObject<AdPlayer>
 	{
-		private static AdPlayer instance;
-
 		internal string gameId;
 		internal ShowResult nextResult = ShowResult.Finished;
-
-		internal static AdPlayer Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					GameObject go = new GameObject("UnityAds");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<AdPlayer>();
-				}
-				return instance;
-			}
-		}
 
 		internal void Play(ShowOptions showOptions)
 		{

@@ -73,35 +73,8 @@ namespace UnityEngine.Purchasing
 	}
 
 	// The billing service's hidden object: holds the approval and answers calls on a later frame.
-	internal class BillingService : MonoBehaviour
+	internal class BillingService : Stubs.ServiceObject<BillingService>
 	{
-		private static BillingService instance;
-
 		internal bool approveNextPurchase;
-
-		internal static BillingService Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					GameObject go = new GameObject("UnityIAP");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<BillingService>();
-				}
-				return instance;
-			}
-		}
-
-		internal static void Later(Action answer)
-		{
-			Instance.StartCoroutine(Answer(answer));
-		}
-
-		private static IEnumerator Answer(Action answer)
-		{
-			yield return null;
-			answer();
-		}
 	}
 }
