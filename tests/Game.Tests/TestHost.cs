@@ -21,6 +21,7 @@ namespace Game.Tests
 			DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataPath);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+			Environment.SetEnvironmentVariable("WAR_EFFORT_SERVER", "127.0.0.1");
 			Console.SetOut(Log);
 			EngineHost.Reset();
 			ResetStatics(typeof(tactical.gamemode.GamePlayerStats));

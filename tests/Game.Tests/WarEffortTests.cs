@@ -20,7 +20,6 @@ namespace Game.Tests
 
 		public WarEffortTests()
 		{
-			Environment.SetEnvironmentVariable("WAR_EFFORT_SERVER", "127.0.0.1");
 			ResetStatics(typeof(MenuManager), typeof(ClientHandelData), typeof(WeeklyMissionManager));
 		}
 
