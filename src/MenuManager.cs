@@ -111,14 +111,6 @@ public class MenuManager : MonoBehaviour
 		cameFromWarEffortPanel = warEffortMenu != null && warEffortMenu.IsOpen;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	public void ShowPopUpMenu(PopUpMenu menu)
 	{
 		Menu popUp = null;
@@ -173,9 +165,6 @@ public class MenuManager : MonoBehaviour
 
 	public void PlayFreeDiamondEffect()
 	{
-		if (freeDiamondEffect != null)
-		{
-			freeDiamondEffect.Play();
-		}
+		freeDiamondEffect.Play();
 	}
 }

@@ -33,21 +33,14 @@ public class NetworkManager : MonoBehaviour
 	/// </summary>
 	public void GetIfWeeklyMissionWasSuccssesOrNot(int week)
 	{
-		if (clientTCP == null || !clientTCP.connected)
-		{
-			Debug.Log("Not connected to WarEffort Score server, cannot ask for the result of week " + week);
-			return;
-		}
-
 		Debug.Log("Asking WarEffort Score server for the result of week " + week);
 		clientTCP.RequestWeekResult(week);
 	}
 
 	private void OnDestroy()
 	{
-		if (clientTCP != null && clientTCP.playerSocket != null)
+		if (clientTCP != null)
 		{
-			clientTCP.connected = false;
 			clientTCP.playerSocket.Close();
 		}
 	}

@@ -57,12 +57,4 @@ public class UnityThread : MonoBehaviour
 		}
 		actionCopy.Clear();
 	}
-
-	private void OnDestroy()
-	{
-		if (instance == this)
-		{
-			instance = null;
-		}
-	}
 }

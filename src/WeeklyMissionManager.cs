@@ -31,9 +31,6 @@ public class WeeklyMissionManager : MonoBehaviour
 
 	public void SetMissionText(string text)
 	{
-		if (missionText != null)
-		{
-			missionText.text = text;
-		}
+		missionText.text = text;
 	}
 }

@@ -60,7 +60,6 @@ namespace UnityEngine.Purchasing
 	public class ProductMetadata
 	{
 		[JsonInclude] public string localizedTitle { get; private set; }
-		[JsonInclude] public string localizedPriceString { get; private set; }
 		[JsonInclude] public decimal localizedPrice { get; private set; }
 		[JsonInclude] public string isoCurrencyCode { get; private set; }
 	}

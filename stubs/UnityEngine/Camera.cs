@@ -55,8 +55,6 @@ namespace UnityEngine
 	public enum DepthTextureMode
 	{
 		None = 0,
-		Depth = 1,
 		DepthNormals = 2,
-		MotionVectors = 4,
 	}
 }

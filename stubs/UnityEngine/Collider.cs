@@ -3,10 +3,8 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		[SerializeField] private bool m_Enabled = true;
 		[SerializeField] private bool m_IsTrigger;
 
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
 		// World-space axis-aligned box around the collider (a point at the object's position here).
@@ -16,8 +14,6 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
-			if (!enabled)
-				return false;
 			return RaycastShape(ray, maxDistance, ref hitInfo);
 		}
 

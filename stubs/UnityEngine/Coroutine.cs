@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Coroutine (Unity engine API): a running coroutine, as returned by StartCoroutine; yield it to wait for it.
+// Stand-in for UnityEngine.Coroutine (Unity engine API): a running coroutine, as returned by StartCoroutine.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,11 +9,11 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal string methodName;
 		internal bool done;
-		// What the last yield waits for: the frame it yielded in, a time, another coroutine or a load.
+		// What the last yield waits for: the frame it yielded in, a time or a load.
 		internal int frame;
 		internal double waitUntil;
 		internal bool realtime;
-		internal object waitFor;
+		internal AsyncOperation waitFor;
 
 		internal Coroutine()
 		{

@@ -9,8 +9,6 @@ namespace UnityEngine
 
 	public enum CursorLockMode
 	{
-		None,
-		Locked,
-		Confined
+		None
 	}
 }

@@ -105,7 +105,7 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit");
 		}
 
-		// Sets a field (private or inherited too), else a settable property, as the Inspector would.
+		// Sets a field (private or inherited too) as the Inspector would.
 		public static void SetField(object target, string fieldName, object value)
 		{
 			Serialization.SetMember(target, fieldName, value);
@@ -135,8 +135,6 @@ namespace UnityEngine
 			Application.s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Screen.s_Width = 1280;
 			Screen.s_Height = 720;
-			Cursor.visible = true;
-			Cursor.lockState = CursorLockMode.None;
 			Resources.s_Cache.Clear();
 			PlayerPrefs.Load();
 		}
@@ -306,7 +304,7 @@ namespace UnityEngine
 			{
 				if (!co.routine.MoveNext())
 				{
-					Finish(co);
+					co.done = true;
 					return;
 				}
 				current = co.routine.Current;
@@ -314,13 +312,13 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				Debug.LogError(e);
-				Finish(co);
+				co.done = true;
 				return;
 			}
 			co.frame = Time.s_FrameCount;
 			co.waitUntil = 0;
 			co.realtime = false;
-			co.waitFor = null;
+			co.waitFor = current as AsyncOperation;
 			if (current is WaitForSeconds w)
 				co.waitUntil = Time.s_Time + w.m_Seconds;
 			else if (current is WaitForSecondsRealtime r)
@@ -328,31 +326,14 @@ namespace UnityEngine
 				co.waitUntil = Time.s_Realtime + r.m_Time;
 				co.realtime = true;
 			}
-			else if (current is IEnumerator nested)
-				co.waitFor = StartCoroutine(co.owner, nested, null);
-			else if (current is Coroutine || current is AsyncOperation)
-				co.waitFor = current;
-		}
-
-		// A coroutine that waits for this one goes on at once.
-		private static void Finish(Coroutine co)
-		{
-			co.done = true;
-			foreach (Coroutine waiter in s_Coroutines.ToArray())
-			{
-				if (!waiter.done && waiter.waitFor == co)
-					Advance(waiter);
-			}
 		}
 
 		private static bool Ready(Coroutine co)
 		{
 			if (co.frame >= Time.s_FrameCount)
 				return false;
-			if (co.waitFor is Coroutine other)
-				return other.done;
-			if (co.waitFor is AsyncOperation operation)
-				return operation.isDone;
+			if (co.waitFor != null)
+				return co.waitFor.isDone;
 			return (co.realtime ? Time.s_Realtime : Time.s_Time) + 1e-6 >= co.waitUntil;
 		}
 
@@ -401,28 +382,13 @@ namespace UnityEngine
 		{
 			if (obj.m_Destroyed)
 				return;
+			// The game destroys GameObjects, and (DestroyImmediate) colliders.
 			if (obj is GameObject go)
 				DestroyGameObject(go);
-			else if (obj is Transform)
-				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-			else if (obj is MonoBehaviour mb)
-			{
-				DestroyBehaviours(new List<MonoBehaviour> { mb });
-				mb.m_GameObject.m_Components.RemoveAll(c => ReferenceEquals(c, mb));
-			}
 			else if (obj is Component c)
 			{
 				c.m_GameObject.m_Components.Remove(c);
 				c.m_Destroyed = true;
-			}
-			else
-			{
-				if (obj is ScriptableObject)
-				{
-					Send(obj, "OnDisable");
-					Send(obj, "OnDestroy");
-				}
-				obj.m_Destroyed = true;
 			}
 		}
 

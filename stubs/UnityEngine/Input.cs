@@ -99,13 +99,11 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		A = 97,
 		D = 100
 	}

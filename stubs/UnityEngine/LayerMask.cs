@@ -5,22 +5,11 @@ namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		// The project's layers: Unity's built-in ones ("UI" is the one the game asks for by name).
+		// The project's layers by name: Unity's built-in "UI" is the one the game asks for.
 		private static readonly Dictionary<string, int> layers = new Dictionary<string, int>
 		{
-			{ "Default", 0 },
-			{ "TransparentFX", 1 },
-			{ "Ignore Raycast", 2 },
-			{ "Water", 4 },
 			{ "UI", 5 },
 		};
-
-		// Layer index of the name, -1 if the project has no such layer.
-		public static int NameToLayer(string layerName)
-		{
-			int layer;
-			return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
-		}
 
 		// Mask with the bit of every named layer set; unknown names add nothing.
 		public static int GetMask(params string[] layerNames)
@@ -28,8 +17,8 @@ namespace UnityEngine
 			int mask = 0;
 			foreach (string name in layerNames)
 			{
-				int layer = NameToLayer(name);
-				if (layer >= 0)
+				int layer;
+				if (layers.TryGetValue(name, out layer))
 					mask |= 1 << layer;
 			}
 			return mask;

@@ -10,16 +10,6 @@ namespace UnityEngine
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
 
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f;
-				return m;
-			}
-		}
-
 		// Translation * rotation * scale: scales first, then rotates, then moves.
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -97,16 +87,6 @@ namespace UnityEngine
 			r.m32 = a.m30 * b.m02 + a.m31 * b.m12 + a.m32 * b.m22 + a.m33 * b.m32;
 			r.m33 = a.m30 * b.m03 + a.m31 * b.m13 + a.m32 * b.m23 + a.m33 * b.m33;
 			return r;
-		}
-
-		// Direction of a surface normal after this transform (inverse transpose), normalised.
-		internal Vector3 MultiplyNormal(Vector3 n)
-		{
-			Matrix4x4 inv = inverse;
-			return new Vector3(
-				inv.m00 * n.x + inv.m10 * n.y + inv.m20 * n.z,
-				inv.m01 * n.x + inv.m11 * n.y + inv.m21 * n.z,
-				inv.m02 * n.x + inv.m12 * n.y + inv.m22 * n.z).normalized;
 		}
 	}
 }

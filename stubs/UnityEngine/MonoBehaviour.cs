@@ -44,11 +44,6 @@ namespace UnityEngine
 		private Coroutine StartCoroutine(string methodName, object value, bool withValue)
 		{
 			MethodInfo method = EngineHost.FindMethod(GetType(), methodName, withValue ? 1 : 0);
-			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
 			IEnumerator routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, withValue ? new[] { value } : null, null);
 			return EngineHost.StartCoroutine(this, routine, methodName);
 		}

@@ -115,8 +115,7 @@ namespace UnityEngine
 			return (T)FindObjectOfType(typeof(T));
 		}
 
-		// Clones a GameObject hierarchy (or a component's GameObject, or a ScriptableObject);
-		// references inside the copied hierarchy point at the copies.
+		// Clones a GameObject hierarchy; references inside the copied hierarchy point at the copies.
 		public static Object Instantiate(Object original)
 		{
 			return Serialization.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);

@@ -6,7 +6,6 @@ namespace UnityEngine
 		// Unity's default play-on-awake: a new system plays until stopped.
 		[SerializeField] private bool m_Playing = true;
 		private bool paused;
-		private float time;
 
 		public bool isPlaying { get { return m_Playing; } }
 
@@ -39,14 +38,11 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Advances the system by t seconds (from zero when restart) and leaves it paused.
+		// Leaves the system paused (there are no particles to advance).
 		public void Simulate(float t, bool withChildren, bool restart)
 		{
 			foreach (ParticleSystem system in WithChildren(withChildren))
 			{
-				if (restart)
-					system.time = 0f;
-				system.time += t;
 				system.m_Playing = false;
 				system.paused = true;
 			}

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -12,19 +11,19 @@ namespace UnityEngine
 		private const int DefaultRaycastLayers = ~(1 << 2);
 
 		// Collider pairs that overlapped (with at least one trigger) at the last ProcessTriggers.
-		private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(new PairComparer());
+		private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
-		// The nearest hit among enabled colliders on active objects whose layer is in layerMask.
+		// The nearest hit among colliders on active objects whose layer is in layerMask.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Collider collider in ActiveColliders())
+			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
 				if ((layerMask & (1 << collider.gameObject.layer)) == 0)
 					continue;
@@ -42,12 +41,12 @@ namespace UnityEngine
 		// MonoBehaviours of both objects when a collider's bounds first overlap a trigger's.
 		internal static void ProcessTriggers()
 		{
-			List<Collider> colliders = ActiveColliders();
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>(new PairComparer());
+			Collider[] colliders = Object.FindObjectsOfType<Collider>();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
-			for (int i = 0; i < colliders.Count; i++)
+			for (int i = 0; i < colliders.Length; i++)
 			{
-				for (int j = i + 1; j < colliders.Count; j++)
+				for (int j = i + 1; j < colliders.Length; j++)
 				{
 					Collider a = colliders[i];
 					Collider b = colliders[j];
@@ -70,25 +69,10 @@ namespace UnityEngine
 			}
 		}
 
-		private static List<Collider> ActiveColliders()
-		{
-			List<Collider> result = new List<Collider>();
-			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
-			{
-				if (collider.enabled)
-					result.Add(collider);
-			}
-			return result;
-		}
-
 		private static void SendTriggerEnter(Collider receiver, Collider other)
 		{
-			if (receiver == null)
-				return;
 			foreach (MonoBehaviour behaviour in receiver.GetComponents<MonoBehaviour>())
 			{
-				if (behaviour == null)
-					continue;
 				for (Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
 				{
 					MethodInfo method = type.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(Collider) }, null);
@@ -104,19 +88,6 @@ namespace UnityEngine
 					}
 					break;
 				}
-			}
-		}
-
-		private sealed class PairComparer : IEqualityComparer<(Collider, Collider)>
-		{
-			public bool Equals((Collider, Collider) p, (Collider, Collider) q)
-			{
-				return ReferenceEquals(p.Item1, q.Item1) && ReferenceEquals(p.Item2, q.Item2);
-			}
-
-			public int GetHashCode((Collider, Collider) p)
-			{
-				return RuntimeHelpers.GetHashCode(p.Item1) * 31 + RuntimeHelpers.GetHashCode(p.Item2);
 			}
 		}
 	}

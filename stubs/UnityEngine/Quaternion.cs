@@ -65,10 +65,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float Wrap(float degrees)

@@ -11,6 +11,5 @@ namespace UnityEngine
 		public Collider collider { get { return m_Collider; } }
 		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
-		public float distance { get { return m_Distance; } }
 	}
 }

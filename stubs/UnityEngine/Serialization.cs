@@ -16,7 +16,7 @@ namespace UnityEngine
 
 		// ---- prefabs ----
 
-		// {"name", "active", "tag", "layer", "components": [{"type", "fields": {}}], "children": []};
+		// {"name", "active", "components": [{"type", "fields": {}}], "children": []};
 		// the result is an asset: not in the scene until instantiated.
 		internal static GameObject LoadPrefab(string json, string path)
 		{
@@ -38,10 +38,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(e.TryGetProperty("name", out v) ? v.GetString() : "GameObject", true);
 			if (e.TryGetProperty("active", out v))
 				go.m_ActiveSelf = v.GetBoolean();
-			if (e.TryGetProperty("tag", out v))
-				go.tag = v.GetString();
-			if (e.TryGetProperty("layer", out v))
-				go.layer = v.GetInt32();
 			if (parent != null)
 			{
 				go.m_Transform.m_Parent = parent;
@@ -95,7 +91,7 @@ namespace UnityEngine
 			if (e.ValueKind == JsonValueKind.Null)
 				return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t == typeof(string))
-				return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+				return e.GetString();
 			if (t.IsEnum)
 				return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
 			if (t == typeof(bool))
@@ -118,8 +114,8 @@ namespace UnityEngine
 			return value;
 		}
 
-		// {"ref": "Child/Path", "type": "..."} inside the prefab ("" = root), {"resource": "Path"}
-		// for another resource, else a ScriptableObject: {"type": "...", "fields": {...}} or its fields.
+		// {"ref": "Child/Path", "type": "..."} inside the prefab ("" = root), else a ScriptableObject:
+		// {"type": "...", "fields": {...}} or its fields.
 		private static object ObjectFromJson(JsonElement e, Type t, GameObject root, string path)
 		{
 			JsonElement v;
@@ -127,18 +123,11 @@ namespace UnityEngine
 			{
 				string refPath = v.GetString();
 				Transform target = refPath == "" ? root.m_Transform : root.m_Transform.Find(refPath);
-				Type wanted = e.TryGetProperty("type", out v) ? RefType(v.GetString()) : t;
+				Type wanted = e.TryGetProperty("type", out v) ? FindType(v.GetString()) : t;
 				Object found = target == null || wanted == null ? null : wanted == typeof(GameObject) ? target.m_GameObject : (Object)target.m_GameObject.GetComponent(wanted);
 				if (found == null || !t.IsInstanceOfType(found))
 					throw new InvalidDataException("Prefab " + path + ": no " + (wanted?.FullName ?? "?") + " at \"" + refPath + "\" for a " + t.FullName);
 				return found;
-			}
-			if (e.TryGetProperty("resource", out v))
-			{
-				Object asset = Resources.Load(v.GetString());
-				if (asset is GameObject go && typeof(Component).IsAssignableFrom(t))
-					return go.GetComponent(t);
-				return asset;
 			}
 			Type type = t;
 			JsonElement values = e;
@@ -158,39 +147,14 @@ namespace UnityEngine
 			return so;
 		}
 
-		private static Type RefType(string name)
+		// A full type name (nested types with '+') from any loaded assembly.
+		private static Type FindType(string name)
 		{
-			return name == "GameObject" ? typeof(GameObject) : FindType(name);
-		}
-
-		// A full type name (nested types with '+') from any loaded assembly or one they reference.
-		internal static Type FindType(string name)
-		{
-			for (int pass = 0; pass < 2; pass++)
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Assembly[] loaded = AppDomain.CurrentDomain.GetAssemblies();
-				foreach (Assembly assembly in loaded)
-				{
-					Type type = assembly.GetType(name);
-					if (type != null)
-						return type;
-				}
-				if (pass == 0)
-				{
-					foreach (Assembly assembly in loaded)
-					{
-						foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
-						{
-							try
-							{
-								Assembly.Load(reference);
-							}
-							catch (IOException)
-							{
-							}
-						}
-					}
-				}
+				Type type = assembly.GetType(name);
+				if (type != null)
+					return type;
 			}
 			return null;
 		}
@@ -202,18 +166,8 @@ namespace UnityEngine
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			if (original is ScriptableObject so)
-			{
-				ScriptableObject copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-				CopyFields(so, copy, typeof(ScriptableObject), map);
-				copy.name = so.name + "(Clone)";
-				EngineHost.Send(copy, "Awake");
-				EngineHost.Send(copy, "OnEnable");
-				return copy;
-			}
-			GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
-			if (source == null)
-				throw new ArgumentException("Cannot instantiate a " + original.GetType().FullName);
+			// The game instantiates GameObjects only.
+			GameObject source = (GameObject)original;
 			GameObject clone = CloneObject(source, map);
 			foreach (KeyValuePair<object, object> pair in map)
 			{
@@ -246,7 +200,7 @@ namespace UnityEngine
 				}
 				EngineHost.RefreshHierarchy(clone);
 			}
-			return original is Component ? (Object)map[original] : clone;
+			return clone;
 		}
 
 		// Same objects and components, unset fields; the map pairs each original with its copy.
@@ -352,19 +306,12 @@ namespace UnityEngine
 		internal static void SetMember(object target, string name, object value)
 		{
 			FieldInfo field = FindField(target.GetType(), name);
-			if (field != null)
-			{
-				field.SetValue(target, ConvertTo(value, field.FieldType));
-				return;
-			}
-			PropertyInfo property = FindProperty(target.GetType(), name);
-			if (property == null)
+			if (field == null)
 				throw new MissingFieldException(target.GetType().FullName, name);
-			property.SetValue(target, ConvertTo(value, property.PropertyType));
+			field.SetValue(target, ConvertTo(value, field.FieldType));
 		}
 
-		// Numbers to the field's number type, names or numbers to enums, sequences to arrays or
-		// lists, and a GameObject to its component of the field's type.
+		// Names or numbers to enums, and sequences to arrays or lists.
 		private static object ConvertTo(object value, Type t)
 		{
 			if (value == null || t.IsInstanceOfType(value))
@@ -379,9 +326,7 @@ namespace UnityEngine
 					items.Add(ConvertTo(item, elementType));
 				return MakeCollection(t, elementType, items);
 			}
-			if (value is GameObject go && typeof(Component).IsAssignableFrom(t))
-				return go.GetComponent(t);
-			return Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
+			return value;
 		}
 
 		// ---- helpers ----

@@ -20,7 +20,7 @@ namespace tactical.camera
 
 		void Awake()
 		{
-			activeState = new CameraSniperRifleState(this);
+			activeState = new CameraSniperRifleState();
 		}
 	}
 }

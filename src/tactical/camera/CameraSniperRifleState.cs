@@ -9,21 +9,16 @@ namespace tactical.camera
 	/// </summary>
 	public class CameraSniperRifleState : CameraState
 	{
-		public CameraSniperRifleState(CameraController owner) : base(owner)
-		{
-		}
-
 		/// <summary>
 		/// Maps the zoom knob value (0..maxZoomAmount) onto the rifle's scope zoom, from MinZoom
-		/// to MaxZoom, and sets the field of view to 60 / zoom. For example MinZoom 2, MaxZoom 8
-		/// and half the knob range give a zoom of 5 and a 12 degree field of view.
+		/// to MaxZoom, and sets the main camera's field of view to 60 / zoom. For example MinZoom
+		/// 2, MaxZoom 8 and half the knob range give a zoom of 5 and a 12 degree field of view.
 		/// </summary>
 		public void UpdateZoom(float zoomAmount, float maxZoomAmount)
 		{
 			GeneralDesc general = ActiveSniperRifle.Instance.RifleProperties.General;
-			float t = (maxZoomAmount > 0f) ? Mathf.Clamp(zoomAmount / maxZoomAmount, 0f, 1f) : 0f;
-			float zoom = Mathf.Lerp(general.MinZoom, general.MaxZoom, t);
-			StateCamera.fieldOfView = 60.0f / zoom;
+			float zoom = Mathf.Lerp(general.MinZoom, general.MaxZoom, zoomAmount / maxZoomAmount);
+			Camera.main.fieldOfView = 60.0f / zoom;
 		}
 	}
 }

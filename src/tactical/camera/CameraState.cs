@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace tactical.camera
 {
 	/// <summary>
@@ -7,27 +5,5 @@ namespace tactical.camera
 	/// </summary>
 	public abstract class CameraState
 	{
-		protected CameraController controller;
-
-		protected CameraState(CameraController owner)
-		{
-			controller = owner;
-		}
-
-		/// <summary>
-		/// The camera this state drives: the controller's own camera, else the main camera.
-		/// </summary>
-		protected Camera StateCamera
-		{
-			get
-			{
-				Camera cam = controller.GetComponent<Camera>();
-				if (!cam)
-				{
-					cam = Camera.main;
-				}
-				return cam;
-			}
-		}
 	}
 }

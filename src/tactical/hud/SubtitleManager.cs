@@ -39,7 +39,7 @@ namespace tactical.hud
 			if (timeLeft > 0f)
 			{
 				timeLeft -= Time.unscaledDeltaTime;
-				if (timeLeft <= 0f && subtitleText)
+				if (timeLeft <= 0f)
 				{
 					subtitleText.text = string.Empty;
 				}
@@ -47,11 +47,7 @@ namespace tactical.hud
 
 			if (timeLeft <= 0f && waitingSubtitles.Count > 0)
 			{
-				string text = waitingSubtitles.Dequeue();
-				if (subtitleText)
-				{
-					subtitleText.text = text;
-				}
+				subtitleText.text = waitingSubtitles.Dequeue();
 				timeLeft = secondsPerSubtitle;
 			}
 		}

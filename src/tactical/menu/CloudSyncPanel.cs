@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace tactical.menu
 {
 	/// <summary>
@@ -16,25 +14,11 @@ namespace tactical.menu
 			Initialize();
 		}
 
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
-		}
-
 		/// <summary>
-		/// Fades the panel in (show) or out. Without a panel in the scene the sync runs unseen.
+		/// Fades the panel in (show) or out.
 		/// </summary>
 		public static void ShowPanel(bool show)
 		{
-			if (instance == null)
-			{
-				Debug.Log("CloudSyncPanel: No panel in scene");
-				return;
-			}
-
 			instance.ShowPanelInternal(show);
 		}
 	}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace tactical.menu
 {
@@ -11,11 +10,6 @@ namespace tactical.menu
 	/// </summary>
 	public class FullscreenFader : MonoBehaviour
 	{
-		/// <summary>
-		/// Optional black overlay whose alpha follows the fade.
-		/// </summary>
-		[SerializeField] private Image fadeImage = null;
-
 		private static FullscreenFader instance = null;
 
 		/// <summary>
@@ -51,15 +45,6 @@ namespace tactical.menu
 		void Awake()
 		{
 			instance = this;
-			ApplyAlpha();
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
 		}
 
 		/// <summary>
@@ -86,11 +71,6 @@ namespace tactical.menu
 		{
 			targetAlpha = target;
 			fadeDuration = duration;
-			if (duration <= 0f)
-			{
-				alpha = target;
-				ApplyAlpha();
-			}
 		}
 
 		void Update()
@@ -106,7 +86,6 @@ namespace tactical.menu
 				{
 					alpha = Mathf.Clamp(alpha - step, targetAlpha, 1f);
 				}
-				ApplyAlpha();
 			}
 
 			// The callback is cleared before it runs, so a callback that starts a new fade keeps
@@ -116,16 +95,6 @@ namespace tactical.menu
 				Action callback = onFadedIn;
 				onFadedIn = null;
 				callback();
-			}
-		}
-
-		private void ApplyAlpha()
-		{
-			if (fadeImage != null)
-			{
-				Color color = fadeImage.color;
-				color.a = alpha;
-				fadeImage.color = color;
 			}
 		}
 	}

@@ -34,20 +34,13 @@ namespace tactical.menu
 		}
 
 		/// <summary>
-		/// Loads the board's scores, maxResultsPerPage of them, around the player's own score when
-		/// centerScore is set and from the top otherwise, and shows them in the log once they
-		/// arrive.
+		/// Loads the board's scores (maxResultsPerPage of them, set at sign-in) around the player's
+		/// own score when centerScore is set and from the top otherwise, and shows them in the log
+		/// once they arrive.
 		/// </summary>
 		private void ShowLeaderboardInternal(LeaderboardType type)
 		{
-			if (leaderboards == null)
-			{
-				Debug.Log("Leaderboard: Cannot show " + type + ", leaderboards are not set up yet");
-				return;
-			}
-
 			Leaderboard leaderboard = leaderboards[(int)type];
-			leaderboard.MaxResults = maxResultsPerPage;
 
 			LoadLeaderboardDelegate loadScores;
 			if (centerScore)

@@ -19,26 +19,12 @@ namespace tactical.menu
 			Initialize();
 		}
 
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
-		}
-
 		/// <summary>
 		/// Fades the panel in or out. The message is only chosen when showing, so a panel fading
 		/// out keeps the text it was shown with.
 		/// </summary>
 		public static void ShowPanel(bool show, bool isRetry)
 		{
-			if (instance == null)
-			{
-				Debug.Log("SignInPanel: No panel in scene");
-				return;
-			}
-
 			if (show)
 			{
 				instance.signInMessage.SetActive(!isRetry);

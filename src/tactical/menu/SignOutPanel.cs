@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace tactical.menu
 {
 	/// <summary>
@@ -22,14 +20,6 @@ namespace tactical.menu
 		{
 			instance = this;
 			Initialize();
-		}
-
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
 		}
 
 		/// <summary>

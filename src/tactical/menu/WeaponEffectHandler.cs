@@ -33,7 +33,7 @@ namespace tactical.menu
 
 			for (int i = 0; i < effects.Length; i++)
 			{
-				bool playing = effects[i] != null && effects[i].IsAlive();
+				bool playing = effects[i].IsAlive();
 				if (playing && !wasPlaying[i])
 				{
 					occupiedTimer = effectTime;

@@ -79,7 +79,7 @@ namespace tactical.misc
 		public string GetContinentGID(string region)
 		{
 			string leaderboardGID;
-			if (region != null && continentGIDs.TryGetValue(region.ToUpperInvariant(), out leaderboardGID))
+			if (continentGIDs.TryGetValue(region.ToUpperInvariant(), out leaderboardGID))
 			{
 				return leaderboardGID;
 			}

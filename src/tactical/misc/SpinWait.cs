@@ -9,7 +9,6 @@ namespace tactical.misc
 	public class SpinWait : MonoBehaviour
 	{
 		[SerializeField] private GameObject spinner = null;
-		[SerializeField] private float degreesPerSecond = 360f;
 
 		private static SpinWait instance = null;
 
@@ -19,38 +18,14 @@ namespace tactical.misc
 			spinner.SetActive(false);
 		}
 
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
-		}
-
-		void Update()
-		{
-			// Unscaled, so the spinner also turns while the game is paused.
-			spinner.transform.Rotate(new Vector3(0f, 0f, -degreesPerSecond * Time.unscaledDeltaTime));
-		}
-
 		public static void StartSpin()
 		{
-			SetSpinning(true);
+			instance.spinner.SetActive(true);
 		}
 
 		public static void StopSpin()
 		{
-			SetSpinning(false);
-		}
-
-		private static void SetSpinning(bool spinning)
-		{
-			if (instance == null)
-			{
-				Debug.Log("SpinWait: No spinner in scene");
-				return;
-			}
-			instance.spinner.SetActive(spinning);
+			instance.spinner.SetActive(false);
 		}
 	}
 }

@@ -23,10 +23,7 @@ namespace tactical.softboost
 		/// </summary>
 		public void UpdateGUI()
 		{
-			if (addMarkersCountText)
-			{
-				addMarkersCountText.text = GamePlayerStats.AddMarkersCount.ToString();
-			}
+			addMarkersCountText.text = GamePlayerStats.AddMarkersCount.ToString();
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace tactical.sound
 		public AudioSource PlaySound(string name, float volume)
 		{
 			AudioSource source;
-			if (!sources.TryGetValue(name, out source) || !source)
+			if (!sources.TryGetValue(name, out source))
 			{
 				source = CreateSource(name);
 				sources[name] = source;

@@ -11,8 +11,7 @@ namespace tactical.gamemode.sniper
 		public enum GameStates
 		{
 			PLAYING,
-			WON,
-			LOST
+			WON
 		}
 
 		public static GameStates GameState = GameStates.PLAYING;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace tactical.menu.chestOpening
 {
@@ -9,13 +8,7 @@ namespace tactical.menu.chestOpening
 	/// </summary>
 	public class ChestHandler : MonoBehaviour
 	{
-		[SerializeField] private int keys;
-		[SerializeField] private Text keysText = null;
-
-		void Start()
-		{
-			UpdateKeysText();
-		}
+		private int keys;
 
 		/// <summary>
 		/// Reward of the chest rewarded video: adds the given number of keys.
@@ -24,15 +17,6 @@ namespace tactical.menu.chestOpening
 		{
 			keys += rewardKeys;
 			Debug.Log("ChestHandler: Got " + rewardKeys + " keys from video, now " + keys);
-			UpdateKeysText();
-		}
-
-		private void UpdateKeysText()
-		{
-			if (keysText != null)
-			{
-				keysText.text = keys.ToString();
-			}
 		}
 	}
 }

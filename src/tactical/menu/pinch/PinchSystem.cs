@@ -43,14 +43,6 @@ namespace tactical.menu.pinch
 			}
 		}
 
-		void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
-		}
-
 		public void SaveToCloud()
 		{
 			if (!CloudAvailable)
