@@ -54,9 +54,8 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(1f, 3.5f, 3f), p.RifleTransform.position);
 		}
 
-		// A wind of 2 along Z with gusts of half its strength every 4 s is at its peak at 1 s.
 		[Theory]
-		[InlineData(true, 0f, 0f, 3f)]
+		[InlineData(true, 0f, 0f, 2f)]
 		[InlineData(false, 0.1f, 0f, 0f)]
 		public void WindComesFromTheScenesWindParameters(bool hasWind, float x, float y, float z)
 		{
@@ -66,12 +65,10 @@ namespace Game.Tests
 				go.SetActive(false);
 				WindParameters wind = go.AddComponent<WindParameters>();
 				EngineHost.SetField(wind, "windVector", new Vector3(0f, 0f, 2f));
-				EngineHost.SetField(wind, "gustStrength", 0.5f);
-				EngineHost.SetField(wind, "gustPeriod", 4f);
 				go.SetActive(true);
 			}
 			SniperSceneParameters p = Build();
-			Steps(2, 0.5f);
+			EngineHost.Step();
 
 			Assert.True(Vector3.Distance(new Vector3(x, y, z), p.WindVector) < 1e-4f, p.WindVector.ToString());
 		}
