@@ -20,7 +20,7 @@ public class ClientTCP
         playerSocket.NoDelay = false;
         asyncBuff = new byte[8192];
 
-        playerSocket.BeginConnect(Environment.GetEnvironmentVariable("WAR_EFFORT_SERVER") ?? "192.168.0.167", 5555, new AsyncCallback(ConnectCallback), playerSocket);
+        playerSocket.BeginConnect(Environment.GetEnvironmentVariable("WAR_EFFORT_SERVER") ?? "192.168.0.167", int.Parse(Environment.GetEnvironmentVariable("WAR_EFFORT_PORT") ?? "5555"), new AsyncCallback(ConnectCallback), playerSocket);
         connecting = true;
         
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -12,6 +14,8 @@ namespace Game.Tests
 	// Base of every test: a fresh data folder, a reset engine, the game's log captured.
 	public abstract class TestHost : IDisposable
 	{
+		// A port that is free on this machine, asked of the OS once, for the score-server stand-in.
+		protected static readonly int WarEffortPort = FreePort();
 		protected readonly string DataPath;
 		protected readonly StringWriter Log = new StringWriter();
 		private readonly TextWriter consoleOut = Console.Out;
@@ -22,9 +26,19 @@ namespace Game.Tests
 			Directory.CreateDirectory(DataPath);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
 			Environment.SetEnvironmentVariable("WAR_EFFORT_SERVER", "127.0.0.1");
+			Environment.SetEnvironmentVariable("WAR_EFFORT_PORT", WarEffortPort.ToString());
 			Console.SetOut(Log);
 			EngineHost.Reset();
 			ResetStatics(typeof(tactical.gamemode.GamePlayerStats));
+		}
+
+		private static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
 		}
 
 		// Runs the static initialisers of game classes again, as a new process would.

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The weekly score client against the score-server stand-in on loopback 127.0.0.1:5555.
+	// The weekly score client against the score-server stand-in on loopback, on a free port.
 	public class WarEffortTests : TestHost, IDisposable
 	{
 		private ScoreServer server;
@@ -77,7 +77,7 @@ namespace Game.Tests
 
 		private void StartServerAndMenu(long target)
 		{
-			server = new ScoreServer(5555, target);
+			server = new ScoreServer(WarEffortPort, target);
 			server.Start();
 			BuildMainMenu();
 			Assert.True(StepUntil(() => !string.IsNullOrEmpty(missionText.text)));
