@@ -114,11 +114,18 @@ namespace UnityEngine
 			return value;
 		}
 
-		// {"ref": "Child/Path", "type": "..."} inside the prefab ("" = root), else a ScriptableObject:
-		// {"type": "...", "fields": {...}} or its fields.
+		// {"ref": "Child/Path", "type": "..."} inside the prefab ("" = root), {"prefab": "Resources/Path"}
+		// for another prefab asset, else a ScriptableObject: {"type": "...", "fields": {...}} or its fields.
 		private static object ObjectFromJson(JsonElement e, Type t, GameObject root, string path)
 		{
 			JsonElement v;
+			if (e.TryGetProperty("prefab", out v))
+			{
+				Object asset = Resources.Load(v.GetString());
+				if (asset == null || !t.IsInstanceOfType(asset))
+					throw new InvalidDataException("Prefab " + path + ": no prefab \"" + v.GetString() + "\" for a " + t.FullName);
+				return asset;
+			}
 			if (e.TryGetProperty("ref", out v))
 			{
 				string refPath = v.GetString();

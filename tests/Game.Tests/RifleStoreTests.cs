@@ -16,7 +16,8 @@ namespace Game.Tests
 	public class RifleStoreTests : TestHost
 	{
 		private SniperRifleStore store;
-		private Menu storeMenu, buyCashPopUp, buyRubiesPopUp;
+		private Menu storeMenu, buyCashPopUp, buyRubiesPopUp, statsMenu;
+		private TopMenu currencyBar, weaponViewBar;
 		private WeaponStoreContainer box;
 		private Text buyText, singleText, moneyText, doubleCash, doubleDiamonds;
 		private GameObject upgradeGroup, left, right;
@@ -45,7 +46,7 @@ namespace Game.Tests
 			W<MenuTutorial>("MenuTutorial");
 			buyCashPopUp = W<Menu>("BuyCashPopUp");
 			buyRubiesPopUp = W<Menu>("BuyRubiesPopUp");
-			TopMenu top = W<TopMenu>("CurrencyBar");
+			TopMenu top = currencyBar = W<TopMenu>("CurrencyBar");
 			MenuManager mm = W<MenuManager>("MenuManager", false);
 			EngineHost.SetField(mm, "buyCashPopUp", buyCashPopUp);
 			EngineHost.SetField(mm, "buyRubiesPopUp", buyRubiesPopUp);
@@ -79,6 +80,8 @@ namespace Game.Tests
 			GameObject s = new GameObject("WeaponStore");
 			s.SetActive(false);
 			storeMenu = s.AddComponent<Menu>();
+			statsMenu = W<Menu>("StatsMenu");
+			statsMenu.transform.SetParent(s.transform);
 			WeaponEffectHandler handler = s.AddComponent<WeaponEffectHandler>();
 			EngineHost.SetField(handler, "effects", new[] { buyFx, upgradeFx, maxFx });
 			store = s.AddComponent<SniperRifleStore>();
@@ -96,7 +99,7 @@ namespace Game.Tests
 				("upgradeEffect", upgradeFx), ("upgradeLight", W<Light>("UpgradeLight", false)),
 				("upgradeMaxEffect", maxFx), ("upgradeMaxLight", W<Light>("MaxLight", false)),
 				("buyEffect", buyFx), ("buyLight", W<Light>("BuyLight", false)),
-				("defaultTopMenu", top), ("weaponDisplayTopMenu", W<TopMenu>("WeaponViewBar")),
+				("defaultTopMenu", top), ("weaponDisplayTopMenu", weaponViewBar = W<TopMenu>("WeaponViewBar")),
 				("lightStartPoint", new GameObject("LightStart").transform), ("lightEndPoint", new GameObject("LightEnd").transform),
 				("lightBuyTime", 1f), ("lightUpgradeTime", 1f), ("lightMaxUpgradeTime", 1.5f),
 			};
@@ -141,6 +144,41 @@ namespace Game.Tests
 		{
 			MessageToast toast = Object.FindObjectOfType<MessageToast>();
 			return toast ? toast.MessageText : null;
+		}
+
+		private static void Tap(Vector2 position)
+		{
+			EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
+			Steps(1);
+			EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
+			Steps(1);
+			EngineHost.SetTouches();
+			Steps(5);
+		}
+
+		// A double tap on the shown rifle's model zooms in: the weapon-view bar replaces the
+		// currency bar and the mini menus close; the next double tap brings them back.
+		[Fact]
+		public void DoubleTappingTheRifleTogglesTheWeaponView()
+		{
+			EngineHost.SetPlatform(RuntimePlatform.Android);
+			GameObject cam = new GameObject("Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			cam.transform.position = new Vector3(0f, 0f, -10f);
+			Open(0, 0);
+			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			Assert.Equal((true, false), (statsMenu.IsOpen, weaponViewBar.IsOpen));
+			Assert.Equal("RiflePlaceholder(Clone)", Assert.Single(Object.FindObjectsOfType<BoxCollider>()).name);
+
+			Tap(centre);
+			Tap(centre);
+			Assert.Equal((false, false, true), (statsMenu.IsOpen, currencyBar.IsOpen, weaponViewBar.IsOpen));
+
+			Steps(30);
+			Tap(centre);
+			Tap(centre);
+			Assert.Equal((true, true, false), (statsMenu.IsOpen, currencyBar.IsOpen, weaponViewBar.IsOpen));
 		}
 
 		[Fact]
