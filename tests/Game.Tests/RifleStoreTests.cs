@@ -124,14 +124,20 @@ namespace Game.Tests
 			}
 		}
 
-		private static void Swipe(float dx)
+		// One finger down at start, up at end on the next frame, then framesAfter frames with no touch.
+		private static void TouchGesture(Vector2 start, Vector2 end, int framesAfter)
 		{
-			EngineHost.SetTouches(new Touch { position = new Vector2(600, 300), phase = TouchPhase.Began });
+			EngineHost.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
 			Steps(1);
-			EngineHost.SetTouches(new Touch { position = new Vector2(600 + dx, 300), phase = TouchPhase.Ended });
+			EngineHost.SetTouches(new Touch { position = end, phase = TouchPhase.Ended });
 			Steps(1);
 			EngineHost.SetTouches();
-			Steps(60);
+			Steps(framesAfter);
+		}
+
+		private static void Swipe(float dx)
+		{
+			TouchGesture(new Vector2(600, 300), new Vector2(600 + dx, 300), 60);
 		}
 
 		private void Buy()
@@ -148,12 +154,7 @@ namespace Game.Tests
 
 		private static void Tap(Vector2 position)
 		{
-			EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
-			Steps(1);
-			EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
-			Steps(1);
-			EngineHost.SetTouches();
-			Steps(5);
+			TouchGesture(position, position, 5);
 		}
 
 		// A double tap on the shown rifle's model zooms in: the weapon-view bar replaces the
