@@ -18,8 +18,7 @@ public class BaseAchivement : ScriptableObject {
 	public static int GetUniqueID ()
     {
         // Joins the TimeOfDay parts ("14:03:27.5" gives "140327.5"), keeps 6 digits, appends the
-        // date string without '/', then keeps 9 characters. Date formats other than digits and '/'
-        // make Int32.Parse throw.
+        // invariant date string ("MM/dd/yyyy") without '/', then keeps 9 characters.
         string[] timeParts = DateTime.Now.TimeOfDay.ToString().Split(':');
         string timeString = string.Empty;
 
@@ -29,7 +28,7 @@ public class BaseAchivement : ScriptableObject {
         }
         timeString = timeString.Remove(6, timeString.Length - 6);
 
-        timeString += DateTime.Now.Date.ToString();
+        timeString += DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture);
         timeString = timeString.Replace("/", string.Empty);
 
         timeString = timeString.Remove(9, timeString.Length - 9);

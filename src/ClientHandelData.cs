@@ -45,14 +45,13 @@ public class ClientHandelData : MonoBehaviour {
 
     public static void HandelData(byte[] data)
     {
-        playerBuffer = null;
         byte[] Buffer = (byte[])data.Clone();
 
         if (playerBuffer == null)
         {
             playerBuffer = new ByteBuffer();
-            playerBuffer.WriteBytes(Buffer);
         }
+        playerBuffer.WriteBytes(Buffer);
 
         if (playerBuffer.Count() == 0)
         {
@@ -104,6 +103,10 @@ public class ClientHandelData : MonoBehaviour {
                 }
 
             }
+        }
+        if (playerBuffer.Length() == 0)
+        {
+            playerBuffer.Clear();
         }
     }
     

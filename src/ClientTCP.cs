@@ -71,7 +71,8 @@ public class ClientTCP
 
             if(readBytes == 0)
             {
-                
+                playerSocket.Close();
+                connected = false;
                 return;
             }
             UnityThread.executeInUpdate(() =>
@@ -86,6 +87,7 @@ public class ClientTCP
         }
         catch
         {
+            connected = false;
             Debug.Log("Message Failed");
         }
     }

@@ -29,7 +29,7 @@ public class LevelRankAnimationDistributer : MonoBehaviour
     public void Init(int totalRank, int thisRank)
     {
 		// Both arguments pack three byte counts into bits 16-23, 8-15 and 0-7; the number of icons
-		// is their sum. Example: 0x010102 gives 1+1+2 = 4.
+		// is the sum for this rank. Example: 0x010102 gives 1+1+2 = 4.
 		int tRed = (totalRank >> 16) & 0x0ff;
 		int tGreen = (totalRank >> 8) & 0x0ff;
 		int tBlue =  totalRank & 0x0ff;
@@ -38,7 +38,7 @@ public class LevelRankAnimationDistributer : MonoBehaviour
 		int rGreen = (thisRank >> 8) & 0x0ff;
 		int rBlue = thisRank & 0x0ff;
 
-		NumOfRanks = tRed + tGreen + tBlue;
+		NumOfRanks = rRed + rGreen + rBlue;
         calculatedOffset = rankOffset;
         // Starts one step negative so the first icon sits at minus rankOffset.
         currentOffset = calculatedOffset * -1f;

@@ -20,17 +20,18 @@ public class ScreenshotScript : MonoBehaviour
     {
         Debug.Log("About to take screenshot");
 
-        // The file name is the scene name plus a 12-hour "hh mm ss" time, built again for each
-        // use, so a second crossing between the check and the capture can give different names.
-        if (!File.Exists(Application.dataPath + "/Screenshots/" + SceneManager.GetActiveScene().name + System.DateTime.Now.ToString("hh mm ss") + ".png"))
+        // The file name is the scene name plus the date and 24-hour time, built once, so the
+        // checked name is the one written.
+        string fileName = SceneManager.GetActiveScene().name + System.DateTime.Now.ToString("yyyy MM dd HH mm ss");
+        if (!File.Exists(Application.dataPath + "/Screenshots/" + fileName + ".png"))
         {
             // Written under the Assets folder in the editor; the Screenshots folder has to exist.
-            Application.CaptureScreenshot(Application.dataPath + "/Screenshots/" + SceneManager.GetActiveScene().name + System.DateTime.Now.ToString("hh mm ss") + ".png", resolutionFactor);
-            Debug.Log("Screenshot saved!  " + SceneManager.GetActiveScene().name + System.DateTime.Now.ToString("hh mm ss"));
+            Application.CaptureScreenshot(Application.dataPath + "/Screenshots/" + fileName + ".png", resolutionFactor);
+            Debug.Log("Screenshot saved!  " + fileName);
         }
         else
         {
-            Debug.Log("Skipped! Screenshot already exists : " + SceneManager.GetActiveScene().name + System.DateTime.Now.ToString("hh mm ss"));
+            Debug.Log("Skipped! Screenshot already exists : " + fileName);
         }
     }
 }

@@ -99,7 +99,8 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended
+		Ended,
+		Canceled
 	}
 
 	public enum KeyCode

@@ -73,10 +73,12 @@ namespace Game.Tests
 
 			Assert.Equal(streak, PlayerPrefs.GetInt("streakOfDays"));
 			Assert.Equal(reward, timer.ShouldPlayerGainDailyReward());
+			// Today is the new reference, so tomorrow counts as the next day.
+			Assert.Equal(DateTime.Today, DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("oldDateSinceGainedDay"))).Date);
 		}
 
 		[Fact]
-		public void LaterDayOfAnEarlierYearKeepsTheStreakAndRewards()
+		public void LaterDayOfAnEarlierYearResetsTheStreakAndRewards()
 		{
 			DateTime now = DateTime.Now;
 			DateTime lastYear = new DateTime(now.Year - 1, 12, 31);
@@ -86,7 +88,7 @@ namespace Game.Tests
 			AccountTimer timer = StartTimer();
 
 			bool newYearsDay = now.DayOfYear == 1;
-			Assert.Equal(newYearsDay ? 4 : 3, PlayerPrefs.GetInt("streakOfDays"));
+			Assert.Equal(newYearsDay ? 4 : 8, PlayerPrefs.GetInt("streakOfDays"));
 			Assert.True(timer.ShouldPlayerGainDailyReward());
 		}
 	}

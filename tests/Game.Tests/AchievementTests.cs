@@ -50,11 +50,13 @@ namespace Game.Tests
 			Assert.Contains("Daily mission counter MissionsPlayed is now 2", Log.ToString());
 		}
 
-		[Fact]
-		public void GetUniqueIdJoinsTimeOfDayAndDate()
+		[Theory]
+		[InlineData("")]
+		[InlineData("de-DE")]
+		public void GetUniqueIdJoinsTimeOfDayAndDate(string cultureName)
 		{
 			CultureInfo culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = new CultureInfo(cultureName);
 			DateTime before, after;
 			int id;
 			do
@@ -65,7 +67,7 @@ namespace Game.Tests
 			} while (before.ToString("HHmmss") != after.ToString("HHmmss"));
 			CultureInfo.CurrentCulture = culture;
 
-			// Invariant dates read "MM/dd/yyyy": six digits of time, the month, the first digit of the day.
+			// In any culture: six digits of time, the month, the first digit of the day.
 			Assert.Equal(int.Parse(before.ToString("HHmmssMMdd").Substring(0, 9)), id);
 		}
 	}

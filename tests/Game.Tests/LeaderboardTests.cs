@@ -88,6 +88,17 @@ namespace Game.Tests
 			Assert.Contains("Leaderboard: World Leaderboard (2 scores)\nLeaderboard: 1. bobName 900\nLeaderboard: 2. cidName 500\nLeaderboard: Your rank is 3 with 300", world.Replace("\r", ""));
 		}
 
+		[Fact]
+		public void BeforeSignInPostingAndShowingDoNothing()
+		{
+			new GameObject("LeaderBoards").AddComponent<LeaderBoardHandler>();
+			Steps(2);
+			LeaderBoardHandler.PostScore(100);
+			new GameObject("RegionalPanel").AddComponent<LeaderBoardPanelHandler>();
+			Assert.Contains("Leaderboard: Not signed in, score 100 not posted", Log.ToString());
+			Assert.Contains("Leaderboard: Not signed in, nothing to show", Log.ToString());
+		}
+
 		[Theory]
 		[InlineData("de-DE", -1, "European Leaderboard")]
 		[InlineData("pt-BR", -1, "South American Leaderboard")]

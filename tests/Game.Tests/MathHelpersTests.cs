@@ -53,6 +53,16 @@ namespace Game.Tests
 			Assert.Equal(expected, MathHelpers.PointInOrientedBounds(new Vector3(x, 0, z), Box(new Vector3(2, 2, 4), Vector3.one), margin));
 		}
 
+		// The box's centre moved 2 along local z: world x 10..14.
+		[Fact]
+		public void PointInOrientedBoxFollowsTheCentre()
+		{
+			BoxCollider box = Box(new Vector3(2, 2, 4), Vector3.one);
+			box.center = new Vector3(0, 0, 2);
+			Assert.True(MathHelpers.PointInOrientedBounds(new Vector3(13.5f, 0, 0), box));
+			Assert.False(MathHelpers.PointInOrientedBounds(new Vector3(9f, 0, 0), box));
+		}
+
 		// Unit bounds scaled by the transform (2,1,4): world x 8..12, z -1..1.
 		[Theory]
 		[InlineData(20f, 0f, 12f, 0f)]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using tactical.gamemode;
 using tactical.menu;
@@ -180,6 +181,22 @@ namespace Game.Tests
 			Tap(centre);
 			Tap(centre);
 			Assert.Equal((true, true, false), (statsMenu.IsOpen, currencyBar.IsOpen, weaponViewBar.IsOpen));
+		}
+
+		[Fact]
+		public void StatsReadTheDataFileTheSameInACommaDecimalLocale()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Open(0, 0);
+				Assert.Equal("3 - <color=#5AFFA0FF>0,1</Color>", box.reloadLevelText.text);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -113,6 +114,20 @@ namespace Game.Tests
 			Restart();
 			Load();
 			Assert.Equal(cash, GamePlayerStats.CashCurrency);
+		}
+
+		[Fact]
+		public void EmptyListsAndStringsLoadBackEmpty()
+		{
+			string file = Path.Combine(DataPath, "empty.dat");
+			LocalDataHandler.StartSaveData(file);
+			LocalDataHandler.SaveDataItem("Kills", new List<int>());
+			LocalDataHandler.SaveDataItem("Name", "");
+			LocalDataHandler.StopSaveData();
+
+			Assert.True(LocalDataHandler.LoadData(file));
+			Assert.Empty(LocalDataHandler.GetFieldValue<List<int>>("Kills"));
+			Assert.Equal("", LocalDataHandler.GetFieldValue<string>("Name"));
 		}
 
 		[Theory]

@@ -24,11 +24,11 @@ namespace Game.Tests
 					foreach (string file in Directory.GetFiles(folder, "Range*.png"))
 						File.Delete(file);
 					int mark = Log.GetStringBuilder().Length;
-					name = "Range" + DateTime.Now.ToString("hh mm ss");
+					name = "Range" + DateTime.Now.ToString("yyyy MM dd HH mm ss");
 					shot.TakeScreenshot();
 					shot.TakeScreenshot();
 					log = Log.ToString().Substring(mark);
-				} while (name != "Range" + DateTime.Now.ToString("hh mm ss"));
+				} while (name != "Range" + DateTime.Now.ToString("yyyy MM dd HH mm ss"));
 
 				Assert.Contains("Screenshot saved!  " + name, log);
 				Assert.Contains("Skipped! Screenshot already exists : " + name, log);

@@ -123,11 +123,11 @@ namespace Game.Tests
 			Assert.Equal(750, GamePlayerStats.CashCurrency);
 		}
 
-		// A replay merges its stars into the stored record and pays a share of the rewards.
+		// A replay merges its stars into the stored record, pays a share of the rewards and shows this run's stars.
 		[Theory]
-		[InlineData(0x010001, true, 0x010101, 1)]
-		[InlineData(0x010101, false, 0x010101, 0)]
-		public void RepeatWin(int stored, bool objectiveDone, int record, int newStars)
+		[InlineData(0x010001, true, 0x010101, 1, 2)]
+		[InlineData(0x010101, false, 0x010101, 0, 1)]
+		public void RepeatWin(int stored, bool objectiveDone, int record, int newStars, int icons)
 		{
 			GamePlayerStats.SetProgressForScene("01Outpost", stored);
 			Build(objectiveDone);
@@ -138,6 +138,8 @@ namespace Game.Tests
 			Assert.Equal("6", Text("expGainedText"));
 			Assert.Equal("50", Text("cashGainedText"));
 			Assert.Equal(550, GamePlayerStats.CashCurrency);
+			Steps(20, 0.5f);
+			Assert.Equal(icons, Count(ranks.rankContainer));
 		}
 
 		[Theory]

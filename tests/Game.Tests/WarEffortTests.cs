@@ -103,8 +103,8 @@ namespace Game.Tests
 
 			server.Stop();
 			server = null;
-			Assert.True(StepUntil(() => !Client().connected));
-			Assert.Contains("Connection to WarEffort Score server closed.", Log.ToString());
+			Assert.True(StepUntil(() => Log.ToString().Contains("Connection to WarEffort Score server closed.")));
+			Assert.False(Client().connected);
 		}
 
 		// Stored week one behind the server's: the result of the played week is asked for.
@@ -157,6 +157,18 @@ namespace Game.Tests
 			Assert.Contains("hello", Log.ToString());
 			Assert.Equal("War effort, week 42: 3 of 9 enemies killed.", missionText.text);
 			Assert.Equal(9, WeeklyMissionManager.instance.TargetKilled);
+		}
+
+		[Fact]
+		public void AMessageSplitOverTwoReadsIsHandledWhole()
+		{
+			BuildMainMenu();
+			byte[] frame = Frame(ServerPackets.SConnected, "hello", ServerPackets.SGetWeekInfo, "3,9,42");
+			ClientHandelData.HandelData(frame[..30]);
+			ClientHandelData.HandelData(frame[30..]);
+
+			Assert.Contains("hello", Log.ToString());
+			Assert.Equal("War effort, week 42: 3 of 9 enemies killed.", missionText.text);
 		}
 
 		[Theory]

@@ -40,6 +40,12 @@ namespace tactical.menu
 		/// </summary>
 		private void ShowLeaderboardInternal(LeaderboardType type)
 		{
+			if (leaderboards == null)
+			{
+				Debug.Log("Leaderboard: Not signed in, nothing to show");
+				return;
+			}
+
 			Leaderboard leaderboard = leaderboards[(int)type];
 
 			LoadLeaderboardDelegate loadScores;

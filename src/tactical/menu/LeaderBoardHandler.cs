@@ -68,7 +68,7 @@ namespace tactical.menu
 		IEnumerator InitializeCoroutine()
 		{
 			// Polls every half second until sign-in; the boards stay null until then, so showing
-			// or posting before this finishes fails.
+			// or posting before this finishes does nothing.
 			while (!storeandaccount.AccountManager.IsAuthenticated) {
 				Debug.Log ("Leaderboard: Waiting for sign-in");
 				yield return new WaitForSeconds (0.5f);
@@ -145,6 +145,12 @@ namespace tactical.menu
 		/// </summary>
 		private void PostScoreInternal(long score)
 		{
+			if (leaderboards == null)
+			{
+				Debug.Log ("Leaderboard: Not signed in, score " + score + " not posted");
+				return;
+			}
+
 			var leaderboard = leaderboards[(int)LeaderboardType.LEADERBOARD_REGION];
 
 			Debug.Log ("Leaderboard: Post score " + score + " for regional leaderboard:" + leaderboard.GlobalIdentifier);

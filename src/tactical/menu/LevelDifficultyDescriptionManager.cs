@@ -2,6 +2,7 @@ using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 using tactical.objects.weapons;
 using tactical.gamemode;
@@ -174,7 +175,7 @@ namespace tactical.menu
 				// With no match the old damage value remains.
 				if (levelNodes.Name == "Stats" && int.Parse(levelNodes.Attributes.GetNamedItem("Level").Value) == weaponLevel - 1)
 				{
-					currentWeaponLevelDamage = float.Parse(levelNodes.Attributes.GetNamedItem("Damage").Value);
+					currentWeaponLevelDamage = float.Parse(levelNodes.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
 				}
 			}
 		}

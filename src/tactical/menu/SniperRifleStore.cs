@@ -11,6 +11,7 @@ using tactical.storeandaccount;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 namespace tactical.menu
 {
@@ -616,7 +617,7 @@ namespace tactical.menu
                         currentCashPrice = int.Parse(statToUse.Attributes.GetNamedItem("Cash").Value);
                         currentDiamondPrice = int.Parse(statToUse.Attributes.GetNamedItem("Diamonds").Value);
 
-                        buyCashMoneyPrice = float.Parse(statToUse.Attributes.GetNamedItem("Money").Value);
+                        buyCashMoneyPrice = float.Parse(statToUse.Attributes.GetNamedItem("Money").Value, CultureInfo.InvariantCulture);
                         currentRealMoneyPrice = buyCashMoneyPrice;
 
                         currentIAPProduct = null;
@@ -722,7 +723,7 @@ namespace tactical.menu
                         }
 
 
-                        float reloadTime = float.Parse(child.Attributes.GetNamedItem("ClipChange").Value);
+                        float reloadTime = float.Parse(child.Attributes.GetNamedItem("ClipChange").Value, CultureInfo.InvariantCulture);
                         // The tech modifier is a fractional reduction. A value of 0.2 turns a 2.0
                         // s reload into 1.6 s. The same scaling is applied to the next level and
                         // to the min and max reload, so the bars stay comparable.
@@ -730,7 +731,7 @@ namespace tactical.menu
 
                         if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon)
                         {
-                            float nextReloadTime = float.Parse(child.NextSibling.Attributes.GetNamedItem("ClipChange").Value);
+                            float nextReloadTime = float.Parse(child.NextSibling.Attributes.GetNamedItem("ClipChange").Value, CultureInfo.InvariantCulture);
                             nextReloadTime = nextReloadTime - nextReloadTime * (TechModifiers.reloadTimeDecrease[GamePlayerStats.TechReloadTime]);
 
                             // The difference is shown as an absolute value after a " - " sign,
@@ -751,12 +752,12 @@ namespace tactical.menu
                         }
 
 
-                        float dmgValue = float.Parse(child.Attributes.GetNamedItem("Damage").Value);
+                        float dmgValue = float.Parse(child.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
                         dmgValue += dmgValue * (TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage]);
 
                         if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon  )
                         {
-                            float nextDmgValue = float.Parse(child.NextSibling.Attributes.GetNamedItem("Damage").Value);
+                            float nextDmgValue = float.Parse(child.NextSibling.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
                             nextDmgValue += nextDmgValue * (TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage]);
 
                             string nextValue = "<color=#5AFFA0FF>" + (nextDmgValue - dmgValue).ToString("0.##") + "</Color>";
@@ -775,11 +776,11 @@ namespace tactical.menu
                         }
 
 
-                        float zoom = float.Parse(child.Attributes.GetNamedItem("Zoom").Value);
+                        float zoom = float.Parse(child.Attributes.GetNamedItem("Zoom").Value, CultureInfo.InvariantCulture);
                         zoom += (TechModifiers.zoomIncrease[GamePlayerStats.TechZoomIncrease]);
                         if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon)
                         {
-                            float nextZoom = float.Parse(child.NextSibling.Attributes.GetNamedItem("Zoom").Value);
+                            float nextZoom = float.Parse(child.NextSibling.Attributes.GetNamedItem("Zoom").Value, CultureInfo.InvariantCulture);
                             nextZoom += (TechModifiers.zoomIncrease[GamePlayerStats.TechZoomIncrease]);
 
                             string nextValue = "<color=#5AFFA0FF>" + (nextZoom - zoom).ToString("0.##") + "</Color>";
@@ -817,11 +818,11 @@ namespace tactical.menu
             clipMaxValue = int.Parse(bestLast.Attributes.GetNamedItem("ClipSize").Value);
             clipMaxValue += (int)TechModifiers.clipIncrease[GamePlayerStats.TechClipIncrease];
 
-            reloadMaxValue = float.Parse(bestLast.Attributes.GetNamedItem("ClipChange").Value);
+            reloadMaxValue = float.Parse(bestLast.Attributes.GetNamedItem("ClipChange").Value, CultureInfo.InvariantCulture);
             reloadMaxValue = reloadMaxValue - reloadMaxValue * (TechModifiers.reloadTimeDecrease[GamePlayerStats.TechReloadTime]);
 
 
-            damageMaxValue = float.Parse(bestLast.Attributes.GetNamedItem("Damage").Value);
+            damageMaxValue = float.Parse(bestLast.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
             damageMaxValue += damageMaxValue * (TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage]);
 
             zoomMaxValue = int.Parse(bestLast.Attributes.GetNamedItem("Zoom").Value);
@@ -830,7 +831,7 @@ namespace tactical.menu
             XmlNode worstRifle = doc.SelectSingleNode("data/" + worstWeaponName);
             XmlNode worstFirst = worstRifle.FirstChild;
 
-            reloadMinValue = float.Parse(worstFirst.Attributes.GetNamedItem("ClipChange").Value);
+            reloadMinValue = float.Parse(worstFirst.Attributes.GetNamedItem("ClipChange").Value, CultureInfo.InvariantCulture);
             reloadMinValue = reloadMinValue - reloadMinValue * (TechModifiers.reloadTimeDecrease[GamePlayerStats.TechReloadTime]);
             reloadMinValue += 0.3f;
 

@@ -124,7 +124,7 @@ namespace tactical.menu
 								// touch order can shift between frames.
 								if (Input.GetTouch(i).fingerId == zoomKnobTouchIndex)
 								{
-									if(Input.GetTouch(i).phase == TouchPhase.Ended)
+									if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
 									{
 										zoomKnobTouchIndex = -1000;
 										continue;
@@ -210,9 +210,8 @@ namespace tactical.menu
 		//***********************************************************
 		public void Zoom()
 		{
-			// The cast throws when the active camera state is a different type, not only when it
-			// is null.
-			if(cameraController && (CameraSniperRifleState)cameraController.ActiveState != null)
+			// Any other camera state, or none, skips the zoom.
+			if(cameraController && cameraController.ActiveState is CameraSniperRifleState)
 			{
 				((CameraSniperRifleState)cameraController.ActiveState).UpdateZoom(zoomAmount, maxZoomAmount);
 			}

@@ -116,6 +116,7 @@ namespace tactical.misc {
 
 			streamWriter.Flush();
 			streamWriter.Close();
+			initialized = false;
 		}
 
 		public static void WriteLine( string text ) {

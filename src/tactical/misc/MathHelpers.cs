@@ -59,7 +59,7 @@ namespace tactical.misc {
 
 			// We adjust the bounds to be as close as the collider
 			bounds.size = col.size - new Vector3( marginInsideBox, 0, marginInsideBox );
-			bounds.center = Vector3.zero;
+			bounds.center = col.center;
 
 			// We can now check if the testPoint is inside the bounds
 			return bounds.Contains( localPoint );

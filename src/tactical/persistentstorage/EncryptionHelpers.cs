@@ -38,7 +38,7 @@ namespace tactical.persistentstorage
             byte[] keyBytes = password.GetBytes(keysize / 8);
 
             // Create uninitialized Rijndael encryption object.
-            RijndaelManaged rijndaelManaged = new RijndaelManaged();
+            using RijndaelManaged rijndaelManaged = new RijndaelManaged();
 
             // It is reasonable to set encryption mode to Cipher Block Chaining
             // (CBC). Use default options for other symmetric key parameters.
@@ -46,13 +46,13 @@ namespace tactical.persistentstorage
 
             // Generate encryptor from the existing key bytes and initialization 
             // vector.
-            ICryptoTransform encryptor = rijndaelManaged.CreateEncryptor(keyBytes, initVectorBytes);
+            using ICryptoTransform encryptor = rijndaelManaged.CreateEncryptor(keyBytes, initVectorBytes);
 
             // Define memory stream which will be used to hold encrypted data.
-            MemoryStream memoryStream = new MemoryStream();
+            using MemoryStream memoryStream = new MemoryStream();
 
             // Define cryptographic stream (always use Write mode for encryption).
-            CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
+            using CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
 
             // Start encrypting.
             cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
@@ -82,7 +82,7 @@ namespace tactical.persistentstorage
         /// <summary>
         /// Decrypts a cipher text with a pass phrase.
         /// </summary>
-        /// <returns>Plain text decrypted from cipher text.</returns>
+        /// <returns>Plain text decrypted from cipher text, or null when it cannot be decrypted.</returns>
         /// <param name="cipherText">Cipher text to decrypt.</param>
         /// <param name="passPhrase">Pass phrase used for encryption/decryption.</param>
         public static string DecryptString(string cipherText, string passPhrase)
@@ -101,7 +101,7 @@ namespace tactical.persistentstorage
                 byte[] keyBytes = password.GetBytes(keysize / 8);
 
                 // Create uninitialized Rijndael encryption object.
-                RijndaelManaged rijndaelManaged = new RijndaelManaged();
+                using RijndaelManaged rijndaelManaged = new RijndaelManaged();
 
                 // It is reasonable to set encryption mode to Cipher Block Chaining
                 // (CBC). Use default options for other symmetric key parameters.
@@ -109,13 +109,13 @@ namespace tactical.persistentstorage
 
                 // Generate decryptor from the existing key bytes and initialization 
                 // vector.
-                ICryptoTransform decryptor = rijndaelManaged.CreateDecryptor(keyBytes, initVectorBytes);
+                using ICryptoTransform decryptor = rijndaelManaged.CreateDecryptor(keyBytes, initVectorBytes);
 
                 // Define memory stream which will be used to hold encrypted data.
-                MemoryStream memoryStream = new MemoryStream(cipherTextBytes);
+                using MemoryStream memoryStream = new MemoryStream(cipherTextBytes);
 
                 // Define cryptographic stream (always use Read mode for encryption).
-                CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
+                using CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
 
                 // Since at this point we don't know what the size of decrypted data
                 // will be, allocate the buffer long enough to hold ciphertext;
@@ -140,7 +140,7 @@ namespace tactical.persistentstorage
             }
             catch (Exception)
             {
-                return string.Empty;
+                return null;
             }
         }
     }

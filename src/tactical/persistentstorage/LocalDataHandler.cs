@@ -293,6 +293,11 @@ namespace tactical.persistentstorage
 			// Binary Reader
 			BinaryReader binaryReader = null;
 			
+			if (!File.Exists(fileNameAndPath))
+			{
+				return false;
+			}
+
 			// Check if file is empty
             if (new FileInfo(fileNameAndPath).Length == 0)
 			{
@@ -342,7 +347,7 @@ namespace tactical.persistentstorage
 					symbolName = EncryptionHelpers.DecryptString(symbolName, "<LOCAL_DATA_PASSPHRASE>");
 					symbolValue = EncryptionHelpers.DecryptString(symbolValue, "<LOCAL_DATA_PASSPHRASE>");
 
-					if((symbolName == null) || (symbolName.Length == 0) || (symbolValue == null) || (symbolValue.Length == 0))
+					if((symbolName == null) || (symbolName.Length == 0) || (symbolValue == null))
 					{
 						dataIsCorrupted = true;
 						binaryReader.Close();

@@ -296,7 +296,7 @@ namespace tactical.persistentstorage
 			// saving and ends the load.
 			while (!CloudDataHandler.InitialSyncDone) {
 			
-				if ((DateTime.Now - syncStartTime).Seconds > cloudSyncTimeout || dbgSimulateCloudTimeout) {
+				if ((DateTime.Now - syncStartTime).TotalSeconds > cloudSyncTimeout || dbgSimulateCloudTimeout) {
 					Debug.Log ("LoadSave: Cloud timeout, show dialog");
 				
 					// Query user seems we are currently offline
@@ -407,7 +407,7 @@ namespace tactical.persistentstorage
 		
 			while (!CloudDataHandler.InitialSyncDone) {
 			
-				if ((DateTime.Now - syncStartTime).Seconds > cloudSyncTimeout || dbgSimulateCloudTimeout) {
+				if ((DateTime.Now - syncStartTime).TotalSeconds > cloudSyncTimeout || dbgSimulateCloudTimeout) {
 					Debug.Log ("LoadSave: Cloud timeout, show dialog");
 				
 					// Query user seems we are currently offline
@@ -1215,12 +1215,11 @@ namespace tactical.persistentstorage
 				} else if (TargetFieldInfo.FieldType == typeof(string)) {
 					localStringValueTemp = (string)Value;
 					cloudStringValueTemp = CloudDataHandler.GetString ("PS" + Name);
-					// A null local string throws at this call, while a null cloud string counts as
-					// a mismatch.
-					if (!localStringValueTemp.Equals (cloudStringValueTemp)) {
+					// A null string on either side counts as a mismatch unless both are null.
+					if (!string.Equals (localStringValueTemp, cloudStringValueTemp)) {
 						Debug.Log ("LoadSave: Data mismatch " + Name + " local / cloud (" + localStringValueTemp + " / " + cloudStringValueTemp + ")");
 					}
-					return localStringValueTemp.Equals (cloudStringValueTemp);
+					return string.Equals (localStringValueTemp, cloudStringValueTemp);
 				} else if (TargetFieldInfo.FieldType == typeof(List<int>)) {
 					localIntListValueTemp = (List<int>)Value;
 					cloudIntListValueTemp = CloudDataHandler.GetListInt32 ("PS" + Name);

@@ -276,16 +276,16 @@ namespace tactical.storeandaccount
             }
             else if (dayDiff < 0 && yearDiff != 0) {
                 PlayerPrefs.SetString("oldDateSinceGainedDay", DateTime.Now.ToBinary().ToString());
-                // When the calendar appears to move backward across years, oldDayCount is forced
-                // to 8. currentDayCount stays unchanged, so the two counts differ.
-                oldDayCount = 8;
+                // A gap across the new year sets the counter to 8, as a gap within a year does.
+                currentDayCount = 8;
 
             }
             else
             {
                 // Any other gap, such as two or more days away or an earlier date in the same
-                // year, sets the counter to 8. The reference date is not updated here.
+                // year, sets the counter to 8 and makes today the reference date.
                 currentDayCount = 8;
+                PlayerPrefs.SetString("oldDateSinceGainedDay", DateTime.Now.ToBinary().ToString());
             }
 
             Debug.Log(dayDiff +" days since you last gained a daily reward");

@@ -470,8 +470,8 @@ namespace tactical.menu.sniper
 
                 if(!SniperGamePlayer.IsInWaveLevel)
                 {
-                    // The rank animation receives both the merged record and this run's stars, so
-                    // it can tell stored stars from newly earned ones.
+                    // The rank animation receives both the merged record and this run's stars, and
+                    // shows one icon for each star earned in this run.
                     levelRankAnimation.Init(computedBest, bits);
                 }
 
