@@ -144,32 +144,32 @@ public class ClientHandelData : MonoBehaviour {
     private static void Packet_Connected(byte[] data)
     {
                 
-        long slot;
+        long packetId;
 
 
         
         ByteBuffer buffer = new ByteBuffer();
         buffer.WriteBytes(data);
-        slot = buffer.ReadLong();
-        String test = buffer.ReadString();
-        Debug.Log(test);
+        packetId = buffer.ReadLong();
+        String message = buffer.ReadString();
+        Debug.Log(message);
     }
 
     private static void Packet_GetWeekInfor(byte[] data)
     {
 
-        long slot;
+        long packetId;
         
         
 
         ByteBuffer buffer = new ByteBuffer();
         buffer.WriteBytes(data);
-        slot = buffer.ReadLong();
-        String test = buffer.ReadString();
-        String[] values = test.Split(',');
+        packetId = buffer.ReadLong();
+        String message = buffer.ReadString();
+        String[] values = message.Split(',');
         if (values.Length < 3)
         {
-            Debug.Log("Week info message has too few values: " + test);
+            Debug.Log("Week info message has too few values: " + message);
             return;
         }
         WeeklyMissionManager.instance.values = values;
@@ -187,24 +187,24 @@ public class ClientHandelData : MonoBehaviour {
         WeeklyMissionManager.instance.SetMissionText(text);
         GamePlayerStats.WarEffortWeekCurrent = WeeklyMissionManager.instance.weekID;
 
-        Debug.Log(test);
+        Debug.Log(message);
 
     }
 
     private static void Packet_WeekResult(byte[] data)
     {
 
-        long slot;
+        long packetId;
 
         
         ByteBuffer buffer = new ByteBuffer();
         buffer.WriteBytes(data);
-        slot = buffer.ReadLong();
-        String test = buffer.ReadString();
+        packetId = buffer.ReadLong();
+        String message = buffer.ReadString();
 
         if (MenuManager.Instance.StartMenuActive || MenuManager.Instance.WarEffortMenuActive )
         {
-            if (test == "true")
+            if (message == "true")
             {
                 Debug.Log("The player should get Reward for beating the missin at weeek : " + GamePlayerStats.WarEffortWeekPlayed);
                 MenuManager.Instance.ShowPopUpMenu(PopUpMenu.WEEKLY_MISSION_WON);
@@ -215,7 +215,7 @@ public class ClientHandelData : MonoBehaviour {
                 MenuManager.Instance.ShowPopUpMenu(PopUpMenu.WEEKLY_MISSION_LOSE);
             }
 
-            Debug.Log(test);
+            Debug.Log(message);
         }
     }
 

@@ -73,8 +73,8 @@ public class LevelRankAnimationDistributer : MonoBehaviour
             else
             {
                 yield return new WaitForSecondsRealtime(0.25f);
-                GameObject derp = Object.Instantiate(fullRankEffect);
-                derp.transform.position = rankSpawnAnhor.position;
+                GameObject effect = Object.Instantiate(fullRankEffect);
+                effect.transform.position = rankSpawnAnhor.position;
             }
         }
         else

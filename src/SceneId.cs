@@ -26,14 +26,14 @@ public class SceneId : MonoBehaviour
 		{
 			return false;
 		}
-		string [] testScenes = newText.text.Split(new char[]{'\n'});
+		string [] lines = newText.text.Split(new char[]{'\n'});
 		// The last split entry is dropped, as the file ends with a newline. "A\nB\n" gives
 		// ["A","B"].
-		scenes = new string[testScenes.Length-1];
-		for (int i = 0; i < testScenes.Length-1; i++)
+		scenes = new string[lines.Length-1];
+		for (int i = 0; i < lines.Length-1; i++)
 		{
 			// Strips carriage returns so files with CRLF line endings still match names.
-			scenes[i] = testScenes[i].Replace("\r", string.Empty);
+			scenes[i] = lines[i].Replace("\r", string.Empty);
 		}
 		return true;
 	}

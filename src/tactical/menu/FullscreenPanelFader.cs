@@ -60,8 +60,8 @@ namespace tactical.menu
 			{
 				// Fade-out counts elapsed time from fully shown, so the elapsed share is one minus
 				// the visible fraction.
-				float startAlpha = 1f - (graphicElementArray[0].color.a / initialAlphaArray[0]);
-				currentFadeTime = startAlpha * fadeTime;
+				float elapsedShare = 1f - (graphicElementArray[0].color.a / initialAlphaArray[0]);
+				currentFadeTime = elapsedShare * fadeTime;
 				currentState = PanelState.PANEL_FADE_OUT;
 			}
 		}

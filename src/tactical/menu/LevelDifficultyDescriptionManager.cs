@@ -56,23 +56,23 @@ namespace tactical.menu
 
 			// Read weapon stats
 			string filePath = Application.streamingAssetsPath + "/WeaponStats/TacticalSupportWeaponStats.xml";
-			string dataAsJson;
+			string statsXml;
 			// Streaming assets sit inside an archive on some platforms and need a web request
 			// there; this blocks the main thread until it finishes.
 			if (filePath.Contains("://") || filePath.Contains(":///"))
 			{
 				WWW www = new WWW(filePath);
 				while (!www.isDone) { }
-				dataAsJson = www.text;
+				statsXml = www.text;
 			}
 			else
 			{
-				dataAsJson = System.IO.File.ReadAllText(filePath);
+				statsXml = System.IO.File.ReadAllText(filePath);
 			}
 			doc = new XmlDocument();
 			// No resolver, so external entities in the stats file are not fetched.
 			doc.XmlResolver = null;
-			doc.LoadXml(dataAsJson);
+			doc.LoadXml(statsXml);
 
 			UpdateWeaponLevelDamage();
 		}
@@ -103,58 +103,58 @@ namespace tactical.menu
 			startButton.SetActive(true);
 			goToWeaponStoreButton.SetActive(false);
 
-			float difficultyOfLevel = button.EnemyHealth;
+			float enemyHealth = button.EnemyHealth;
 
-			float weaponHealthBeforeTechUpgrade = currentWeaponLevelDamage;
+			float baseDamage = currentWeaponLevelDamage;
 			// The tech bonus is a fraction of base damage, chosen by the player's tech level.
 			// Example: 100 damage and 0.2 give 20 extra, 120 total.
-			float weaponHealthTechUpgrade = currentWeaponLevelDamage * TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage];
-			float weaponHealthOfLevel = weaponHealthBeforeTechUpgrade + weaponHealthTechUpgrade;
+			float techBonusDamage = currentWeaponLevelDamage * TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage];
+			float totalDamage = baseDamage + techBonusDamage;
 
 			descriptionText.text = "Difficulty: ";
 
-			if (weaponHealthTechUpgrade > 0f)
+			if (techBonusDamage > 0f)
 			{
 				// Green when damage covers enemy health, yellow when health is under 10% above it,
 				// red with the store button otherwise. Example: at 120 damage, health 130 is
 				// yellow and 132 is red.
-				if (difficultyOfLevel <= weaponHealthOfLevel)
+				if (enemyHealth <= totalDamage)
 				{
-					descriptionText.text += "<color=#5AFFA0FF>" + ((int)(weaponHealthBeforeTechUpgrade + weaponHealthTechUpgrade)).ToString() + "</Color>";
+					descriptionText.text += "<color=#5AFFA0FF>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
 				}
-				else if (difficultyOfLevel > weaponHealthOfLevel && difficultyOfLevel < weaponHealthOfLevel * 1.1f)
+				else if (enemyHealth > totalDamage && enemyHealth < totalDamage * 1.1f)
 				{
-					descriptionText.text += "<color=#f4e842>" + ((int)(weaponHealthBeforeTechUpgrade + weaponHealthTechUpgrade)).ToString() + "</Color>";
+					descriptionText.text += "<color=#f4e842>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
 				}
 				else
 				{
 					startButton.SetActive(false);
 					goToWeaponStoreButton.SetActive(true);
 
-					descriptionText.text += "<color=#f44441>" + ((int)(weaponHealthBeforeTechUpgrade + weaponHealthTechUpgrade)).ToString() + "</Color>";
+					descriptionText.text += "<color=#f44441>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
 				}
 			}
 			else
 			{
-				if (difficultyOfLevel <= weaponHealthOfLevel)
+				if (enemyHealth <= totalDamage)
 				{
-					descriptionText.text += "<color=#5AFFA0FF>" + (weaponHealthBeforeTechUpgrade).ToString() + "</Color>";
+					descriptionText.text += "<color=#5AFFA0FF>" + (baseDamage).ToString() + "</Color>";
 				}
-				else if (difficultyOfLevel > weaponHealthOfLevel && difficultyOfLevel < weaponHealthOfLevel * 1.1f)
+				else if (enemyHealth > totalDamage && enemyHealth < totalDamage * 1.1f)
 				{
-					descriptionText.text += "<color=#f4e842>" + (weaponHealthBeforeTechUpgrade).ToString() + "</Color>";
+					descriptionText.text += "<color=#f4e842>" + (baseDamage).ToString() + "</Color>";
 				}
 				else
 				{
 					startButton.SetActive(false);
 					goToWeaponStoreButton.SetActive(true);
 
-					descriptionText.text += "<color=#f44441>" + (weaponHealthBeforeTechUpgrade).ToString() + "</Color>";
+					descriptionText.text += "<color=#f44441>" + (baseDamage).ToString() + "</Color>";
 				}
 			}
 
 			// Reads as damage/health, for example 120/130.
-			descriptionText.text += "/" + difficultyOfLevel.ToString();
+			descriptionText.text += "/" + enemyHealth.ToString();
 		}
 
 		/// <summary>
@@ -169,13 +169,13 @@ namespace tactical.menu
 			// node null.
 			XmlNode weaponStatsNode = doc.SelectSingleNode("data/" + weaponDesc.weaponName);
 
-			foreach (XmlNode levelNodes in weaponStatsNode.ChildNodes)
+			foreach (XmlNode levelNode in weaponStatsNode.ChildNodes)
 			{
 				// Stats levels in the file start at zero while stored weapon levels start at one.
 				// With no match the old damage value remains.
-				if (levelNodes.Name == "Stats" && int.Parse(levelNodes.Attributes.GetNamedItem("Level").Value) == weaponLevel - 1)
+				if (levelNode.Name == "Stats" && int.Parse(levelNode.Attributes.GetNamedItem("Level").Value) == weaponLevel - 1)
 				{
-					currentWeaponLevelDamage = float.Parse(levelNodes.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
+					currentWeaponLevelDamage = float.Parse(levelNode.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
 				}
 			}
 		}

@@ -90,7 +90,7 @@ namespace tactical.menu
         private int currentDiamondPrice;
         private float currentRealMoneyPrice;
 
-        private const int numTotalWeapons = 10;
+        private const int maxStatsLevel = 10;
         private int numWeapons;
         private float clipMaxValue;
         private float damageMaxValue;
@@ -427,25 +427,25 @@ namespace tactical.menu
                         // The index is stepped first and then clamped. The swap animation only
                         // starts when the clamp left it unchanged, so a swipe past either end is
                         // swallowed without effect.
-                        int _test = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
-                        if (_test == currentWeapon)
+                        int clampedWeapon = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
+                        if (clampedWeapon == currentWeapon)
                         {
                             changeWeapon = true;
                             rifleDisplayer.OnStartChangingWeapon(changeWeaponDuration);
                         }
-                        currentWeapon = _test;
+                        currentWeapon = clampedWeapon;
                     }
                     else if (Input.GetKeyDown(KeyCode.A) && currentWeapon >= 1 || shouldChangeLeft)
                     {
                         currentWeapon--;
-                        int _test = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
+                        int clampedWeapon = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
 
-                        if (_test == currentWeapon)
+                        if (clampedWeapon == currentWeapon)
                         {
                             changeWeapon = true;
                             rifleDisplayer.OnStartChangingWeapon(changeWeaponDuration);
                         }
-                        currentWeapon = _test;
+                        currentWeapon = clampedWeapon;
                     }
 
                     // The button flags are cleared every frame once the store state allows input,
@@ -462,14 +462,14 @@ namespace tactical.menu
                         if (input != 0)
                         {
                             currentWeapon += input;
-                            int _test = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
+                            int clampedWeapon = Mathf.Clamp(currentWeapon, 0, numWeapons - 1);
 
-                            if (_test == currentWeapon)
+                            if (clampedWeapon == currentWeapon)
                             {
                                 changeWeapon = true;
                                 rifleDisplayer.OnStartChangingWeapon(changeWeaponDuration);
                             }
-                            currentWeapon = _test;
+                            currentWeapon = clampedWeapon;
                         }
                     }
                 }
@@ -699,10 +699,10 @@ namespace tactical.menu
                         //update stats
                         int clipSize = int.Parse(child.Attributes.GetNamedItem("ClipSize").Value);
                         clipSize += (int)TechModifiers.clipIncrease[GamePlayerStats.TechClipIncrease];
-                        // The "+ difference" preview only applies to owned rifles. With levels
-                        // clamped to 1..11, the range test always passes, so the guards that
-                        // actually matter are ownership and the existence of NextSibling.
-                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon)
+                        // The "+ difference" preview only applies to owned rifles below the top
+                        // level: level 11 reads the last Stats node (Level="10"), which has no
+                        // NextSibling, and the range test stops there.
+                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < maxStatsLevel && !foundNonPurchasedWeapon)
                         {
                             int nextClipSize = int.Parse(child.NextSibling.Attributes.GetNamedItem("ClipSize").Value);
                             nextClipSize += (int)TechModifiers.clipIncrease[GamePlayerStats.TechClipIncrease];
@@ -729,7 +729,7 @@ namespace tactical.menu
                         // to the min and max reload, so the bars stay comparable.
                         reloadTime = reloadTime - reloadTime * (TechModifiers.reloadTimeDecrease[GamePlayerStats.TechReloadTime]);
 
-                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon)
+                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < maxStatsLevel && !foundNonPurchasedWeapon)
                         {
                             float nextReloadTime = float.Parse(child.NextSibling.Attributes.GetNamedItem("ClipChange").Value, CultureInfo.InvariantCulture);
                             nextReloadTime = nextReloadTime - nextReloadTime * (TechModifiers.reloadTimeDecrease[GamePlayerStats.TechReloadTime]);
@@ -755,7 +755,7 @@ namespace tactical.menu
                         float dmgValue = float.Parse(child.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
                         dmgValue += dmgValue * (TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage]);
 
-                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon  )
+                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < maxStatsLevel && !foundNonPurchasedWeapon  )
                         {
                             float nextDmgValue = float.Parse(child.NextSibling.Attributes.GetNamedItem("Damage").Value, CultureInfo.InvariantCulture);
                             nextDmgValue += nextDmgValue * (TechModifiers.baseDamageIncrease[GamePlayerStats.TechBaseDamage]);
@@ -778,7 +778,7 @@ namespace tactical.menu
 
                         float zoom = float.Parse(child.Attributes.GetNamedItem("Zoom").Value, CultureInfo.InvariantCulture);
                         zoom += (TechModifiers.zoomIncrease[GamePlayerStats.TechZoomIncrease]);
-                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < numTotalWeapons && !foundNonPurchasedWeapon)
+                        if ((playerWeaponLevel - 1) >= 0 && (playerWeaponLevel - 1) < maxStatsLevel && !foundNonPurchasedWeapon)
                         {
                             float nextZoom = float.Parse(child.NextSibling.Attributes.GetNamedItem("Zoom").Value, CultureInfo.InvariantCulture);
                             nextZoom += (TechModifiers.zoomIncrease[GamePlayerStats.TechZoomIncrease]);

@@ -46,16 +46,16 @@ namespace tactical.misc {
 
 			initialized = true;
 
-			string time = string.Empty;
+			string headerLine = string.Empty;
 			if ( GameLog.GameLogType == GameLog.GameLogTypes.LogfileDetailed ) {
-				time = "- Logfile created at: " + DateTime.Now + " -";
-				streamWriter.WriteLine( new string( '-', time.Length ) );
-				streamWriter.WriteLine( time );
-				streamWriter.WriteLine( new string( '-', time.Length ) );
+				headerLine = "- Logfile created at: " + DateTime.Now + " -";
+				streamWriter.WriteLine( new string( '-', headerLine.Length ) );
+				streamWriter.WriteLine( headerLine );
+				streamWriter.WriteLine( new string( '-', headerLine.Length ) );
 			}
 			else {
-				time = "Logfile created at " + DateTime.Now;
-				streamWriter.WriteLine( time );
+				headerLine = "Logfile created at " + DateTime.Now;
+				streamWriter.WriteLine( headerLine );
 			}
 
 			return true;
@@ -79,30 +79,30 @@ namespace tactical.misc {
 			}
 
 			initialized = true;
-			string time = string.Empty;
+			string headerLine = string.Empty;
 
 			if ( newFile ) {
 				if ( GameLog.GameLogType == GameLog.GameLogTypes.LogfileDetailed ) {
-					time = "- Logfile created at: " + DateTime.Now + " -";
-					streamWriter.WriteLine( new string( '-', time.Length ) );
-					streamWriter.WriteLine( time );
-					streamWriter.WriteLine( new string( '-', time.Length ) );
+					headerLine = "- Logfile created at: " + DateTime.Now + " -";
+					streamWriter.WriteLine( new string( '-', headerLine.Length ) );
+					streamWriter.WriteLine( headerLine );
+					streamWriter.WriteLine( new string( '-', headerLine.Length ) );
 				}
 				else {
-					time = "Logfile created at " + DateTime.Now;
-					streamWriter.WriteLine( time );
+					headerLine = "Logfile created at " + DateTime.Now;
+					streamWriter.WriteLine( headerLine );
 				}
 			}
 			else {
 				if ( GameLog.GameLogType == GameLog.GameLogTypes.LogfileDetailed ) {
-					time = "- Logfile appended at: " + DateTime.Now + " -";
-					streamWriter.WriteLine( new string( '-', time.Length ) );
-					streamWriter.WriteLine( time );
-					streamWriter.WriteLine( new string( '-', time.Length ) );
+					headerLine = "- Logfile appended at: " + DateTime.Now + " -";
+					streamWriter.WriteLine( new string( '-', headerLine.Length ) );
+					streamWriter.WriteLine( headerLine );
+					streamWriter.WriteLine( new string( '-', headerLine.Length ) );
 				}
 				else {
-					time = "Logfile appended at " + DateTime.Now;
-					streamWriter.WriteLine( time );
+					headerLine = "Logfile appended at " + DateTime.Now;
+					streamWriter.WriteLine( headerLine );
 				}
 			}
 

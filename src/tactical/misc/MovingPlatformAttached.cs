@@ -40,12 +40,12 @@ namespace tactical.misc
 		{
 			// Read before clearing platform, since the velocity is handed to every child rigidbody
 			// so riders keep momentum when leaving.
-			Vector3 cVel = platform.CurrentVelocity;
+			Vector3 platformVelocity = platform.CurrentVelocity;
 			movementRootTransform.SetParent(null);
 			Rigidbody[] childrenRB = movementRootTransform.GetComponentsInChildren<Rigidbody>();
 			for(int i=0; i < childrenRB.Length; ++i)
 			{
-				childrenRB[i].velocity += cVel;
+				childrenRB[i].velocity += platformVelocity;
 			}
 			platform = null;
 			transform.localScale = scaleBefore;

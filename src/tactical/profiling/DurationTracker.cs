@@ -45,12 +45,12 @@ namespace tactical.profiling
 			
 			// Elapsed seconds in real time, unaffected by Time.timeScale. Started at 10.0 and
 			// stopped at 12.5 gives 2.5.
-			float finishedTime = Time.realtimeSinceStartup - (float) eventStartTimeTable[eventName];
+			float elapsedTime = Time.realtimeSinceStartup - (float) eventStartTimeTable[eventName];
 			// Removing the entry frees the name so it can be tracked again.
 			eventStartTimeTable.Remove(eventName);
 			if(print)
 			{
-				Debug.Log("DurationTracker: Event [" + eventName + "] finished at time: " + finishedTime);
+				Debug.Log("DurationTracker: Event [" + eventName + "] finished at time: " + elapsedTime);
 			}
 			
 			return true;

@@ -185,10 +185,10 @@ namespace tactical.scene
                 {
                     // Runs every frame: keeps the hit-effect system off for the whole match until
                     // the state is WON.
-                    Transform playerHitEffectSyste = transform.Find(@"_PlayerHitEffectSystem");
-                    if (playerHitEffectSyste != null)
+                    Transform playerHitEffectSystem = transform.Find(@"_PlayerHitEffectSystem");
+                    if (playerHitEffectSystem != null)
                     {
-                        playerHitEffectSyste.gameObject.SetActive(false);
+                        playerHitEffectSystem.gameObject.SetActive(false);
                     }
                 }
             }

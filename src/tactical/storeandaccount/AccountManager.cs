@@ -53,7 +53,7 @@ namespace tactical.storeandaccount
 					// Off mobile there is no game-services login, so the player counts as
 					// authenticated and goes straight to the progress scene.
 					IsAuthenticated = true;
-					instance.IsSignedIn();
+					instance.LoadProgressScene();
 				}
 				Destroy(gameObject);
 			}
@@ -71,7 +71,7 @@ namespace tactical.storeandaccount
 
 				if (!Application.isMobilePlatform) {
 					IsAuthenticated = true;
-					IsSignedIn();
+					LoadProgressScene();
 				} else {
 					IsAuthenticated = false;
 				}
@@ -92,7 +92,7 @@ namespace tactical.storeandaccount
 	    void OnApplicationPause(bool isBeingPaused) {
 	    }
 
-        private void IsSignedIn() {
+        private void LoadProgressScene() {
             SceneManager.LoadScene("ProgressLoadScene");
 		}
 		
@@ -107,7 +107,7 @@ namespace tactical.storeandaccount
 			if (NPBinding.GameServices.LocalUser.IsAuthenticated) {
 				Debug.Log("LoadSave: AccountManager: Already signed in as "+NPBinding.GameServices.LocalUser.Name);
 				IsAuthenticated = true;
-				IsSignedIn();
+				LoadProgressScene();
 				yield break;
 			}
 
@@ -151,7 +151,7 @@ namespace tactical.storeandaccount
 					isSignInRetry = true;
 					continue;
 				} else {
-					IsSignedIn();
+					LoadProgressScene();
 					yield break;
 				}
 			}

@@ -250,10 +250,10 @@ namespace tactical.menu.sniper
 
             GameObject objective = null;
             bool completedAllObjective = true;
-            SortedList keys = SniperGamePlayer.ObjectiveInfo;
-            for (int i = 0; i < keys.Count; i++)
+            SortedList objectiveInfoList = SniperGamePlayer.ObjectiveInfo;
+            for (int i = 0; i < objectiveInfoList.Count; i++)
             {
-                SummaryScreenInfo objectiveInfo = (SummaryScreenInfo)keys.GetByIndex(i);
+                SummaryScreenInfo objectiveInfo = (SummaryScreenInfo)objectiveInfoList.GetByIndex(i);
                 // One row prefab is created per stored objective, in the sorted order of the list
                 // keys. An empty list leaves completedAllObjective true.
                 objective = (GameObject)Instantiate(Resources.Load("Menu/MissionSummaryObjectiveRow"), Vector3.zero, Quaternion.identity, objectiveSummary.transform);
@@ -457,16 +457,16 @@ namespace tactical.menu.sniper
                 bits |= (starKeysFound);
 
                 //summary screen
-                int storedRecordBest = ((prevBits >> 16) & 0xff);
-                int storedRecordSecond = ((prevBits >> 8) & 0xff);
-                int storedRecordWost = ((prevBits >> 0) & 0xff);
+                int storedObjectiveFound = ((prevBits >> 16) & 0xff);
+                int storedObjectiveCompleted = ((prevBits >> 8) & 0xff);
+                int storedKeysFound = ((prevBits >> 0) & 0xff);
 
                 // The best record keeps any star already stored and only fills bytes that are
                 // still 0, so a worse replay never removes an earlier star.
                 int computedBest = 0;
                 computedBest |= (starObjectiveFound << 16);
-                computedBest |= ((storedRecordSecond == 0) ? (starObjectiveCompleted << 8) : (storedRecordSecond << 8));
-                computedBest |= ((storedRecordWost == 0) ? (starKeysFound) : (storedRecordWost));
+                computedBest |= ((storedObjectiveCompleted == 0) ? (starObjectiveCompleted << 8) : (storedObjectiveCompleted << 8));
+                computedBest |= ((storedKeysFound == 0) ? (starKeysFound) : (storedKeysFound));
 
                 if(!SniperGamePlayer.IsInWaveLevel)
                 {
@@ -479,15 +479,15 @@ namespace tactical.menu.sniper
 
                 // Each star is added to the player total only while its stored byte was 0. Replays
                 // cannot award the same star twice.
-                if (storedRecordBest == 0)
+                if (storedObjectiveFound == 0)
                 {
                     GamePlayerStats.AddStars(starObjectiveFound);
                 }
-                if (storedRecordSecond == 0)
+                if (storedObjectiveCompleted == 0)
                 {
                     GamePlayerStats.AddStars(starObjectiveCompleted);
                 }
-                if (storedRecordWost == 0)
+                if (storedKeysFound == 0)
                 {
                     GamePlayerStats.AddStars(starKeysFound);
                 }

@@ -6,8 +6,8 @@ namespace tactical.misc.message
 		//methods
 		public static InfoDialog CreateInfoDialog(string headerText, string messageText, bool pauseGame = true)
 		{
-			GameObject dialogPrefab = Instantiate(Resources.Load("Messages/InfoDialog")) as GameObject;
-			InfoDialog dialogObject = dialogPrefab.GetComponent<InfoDialog>();
+			GameObject dialogInstance = Instantiate(Resources.Load("Messages/InfoDialog")) as GameObject;
+			InfoDialog dialogObject = dialogInstance.GetComponent<InfoDialog>();
 			dialogObject.HeaderText = headerText;
 			dialogObject.MessageText = messageText;
 			dialogObject.PauseGame = pauseGame;
@@ -35,8 +35,8 @@ namespace tactical.misc.message
 		
 		public static YesNoDialog CreateYesNoDialog(string headerText, string messageText, bool pauseGame = true)
 		{
-			GameObject dialogPrefab = Instantiate(Resources.Load("Messages/YesNoDialog")) as GameObject;
-			YesNoDialog dialogObject = dialogPrefab.GetComponent<YesNoDialog>();
+			GameObject dialogInstance = Instantiate(Resources.Load("Messages/YesNoDialog")) as GameObject;
+			YesNoDialog dialogObject = dialogInstance.GetComponent<YesNoDialog>();
 			dialogObject.HeaderText = headerText;
 			dialogObject.MessageText = messageText;
 			dialogObject.PauseGame = pauseGame;
@@ -62,8 +62,8 @@ namespace tactical.misc.message
 		/// </summary>
 		public static MessageToast CreateInfoToast(string messageText, float duration=1.5f, bool pauseGame=false)
 		{
-			GameObject dialogPrefab = Instantiate(Resources.Load("Messages/InfoToast")) as GameObject;
-			MessageToast dialogObject = dialogPrefab.GetComponent<MessageToast>();
+			GameObject dialogInstance = Instantiate(Resources.Load("Messages/InfoToast")) as GameObject;
+			MessageToast dialogObject = dialogInstance.GetComponent<MessageToast>();
 			dialogObject.MessageText = messageText;
 			dialogObject.PauseGame = pauseGame;
 			dialogObject.IdleDuration = duration;
@@ -79,8 +79,8 @@ namespace tactical.misc.message
 		/// </summary>
 		public static ErrorToast CreateErrorToast(string headerText, string messageText, string exitText, float duration=1.5f, bool quitOnClose = true)
 		{
-			GameObject dialogPrefab = Instantiate(Resources.Load("Messages/ErrorToast")) as GameObject;
-			ErrorToast dialogObject = dialogPrefab.GetComponent<ErrorToast>();
+			GameObject dialogInstance = Instantiate(Resources.Load("Messages/ErrorToast")) as GameObject;
+			ErrorToast dialogObject = dialogInstance.GetComponent<ErrorToast>();
 			dialogObject.HeaderText = headerText;
 			dialogObject.MessageText = messageText;
 			dialogObject.ExitText = exitText;
@@ -96,8 +96,8 @@ namespace tactical.misc.message
 
 		public static CustomDialog CreateCustomDialog(string headerText, string messageText, string button1Text, string button2Text, bool pauseGame = true)
 		{
-			GameObject dialogPrefab = Instantiate(Resources.Load("Messages/CustomDialog")) as GameObject;
-			CustomDialog dialogObject = dialogPrefab.GetComponent<CustomDialog>();
+			GameObject dialogInstance = Instantiate(Resources.Load("Messages/CustomDialog")) as GameObject;
+			CustomDialog dialogObject = dialogInstance.GetComponent<CustomDialog>();
 			dialogObject.HeaderText = headerText;
 			dialogObject.MessageText = messageText;
 			dialogObject.PauseGame = pauseGame;

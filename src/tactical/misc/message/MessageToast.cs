@@ -84,13 +84,13 @@ namespace tactical.misc.message
 		
 		void SetAlphaFromFactor(float alphaFactor)
 		{
-			Color newColor = messageTextObject.color;
-			newColor.a = targetTextAlpha * alphaFactor;
-			messageTextObject.color = newColor;
+			Color textColor = messageTextObject.color;
+			textColor.a = targetTextAlpha * alphaFactor;
+			messageTextObject.color = textColor;
 			
-			Color newColorP = messagePanelObject.color;
-			newColorP.a = targetPanelAlpha * alphaFactor;
-			messagePanelObject.color = newColorP;
+			Color panelColor = messagePanelObject.color;
+			panelColor.a = targetPanelAlpha * alphaFactor;
+			messagePanelObject.color = panelColor;
 		}
 		void OnDisable()
 		{
