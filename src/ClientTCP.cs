@@ -94,7 +94,7 @@ public class ClientTCP
     public static void SendDataTo(byte[] data)
     {
         ByteBuffer buffer = new ByteBuffer();
-        buffer.WriteLong((Int64)(data.GetUpperBound(0) - data.GetLowerBound(0) + 1));
+        buffer.WriteLong(data.GetUpperBound(0) - data.GetLowerBound(0) + 1);
         buffer.WriteBytes(data);
         if (myStream.CanWrite)
         {

@@ -45,8 +45,6 @@ namespace tactical.menu
 
 		private Vector3 CalculateOffset(HUDItem item)
 		{
-			Vector3 result = Vector3.zero;
-
 			Transform camera = hudCamera.transform;
 			Transform hudItem = item.hudItem;
 
@@ -59,9 +57,9 @@ namespace tactical.menu
 
 			// Cosine times distance is the item's depth along the camera's forward axis; the view
 			// frustum is measured at that depth.
-			float rad = Mathf.Cos(angle * Mathf.Deg2Rad);
+			float cosAngle = Mathf.Cos(angle * Mathf.Deg2Rad);
 
-			float alpha = rad * distance;
+			float depth = cosAngle * distance;
 
 			Vector3 cameraPosition = camera.position;
 
@@ -72,7 +70,7 @@ namespace tactical.menu
 			// Half-height of the view at that depth; half-width follows from aspect. Example:
 			// depth 10, vertical FOV 60 gives height about 5.77, and aspect 1.78 gives width about
 			// 10.26.
-			float height = alpha * Mathf.Tan(vfov);
+			float height = depth * Mathf.Tan(vfov);
 			float width = height * aspect;
 
 			Vector3 anchorPoint = Vector3.zero;
@@ -82,38 +80,37 @@ namespace tactical.menu
 				case AnchorPoint.UpperLeft:
 					anchorPoint = cameraPosition - camera.right * width;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.UpperCenter:
 					// Center anchors keep the camera's horizontal position; only the vertical edge
 					// moves.
 					anchorPoint = cameraPosition - camera.right * 0f;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.UpperRight:
 					anchorPoint = cameraPosition + camera.right * width;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerLeft:
 					anchorPoint = cameraPosition - camera.right * width;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerCenter:
 					anchorPoint = cameraPosition + camera.right * 0f;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerRight:
 					anchorPoint = cameraPosition + camera.right * width;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 			}
-			result = hudItem.position - anchorPoint;
-			return result;
+			return hudItem.position - anchorPoint;
 		}
 
 		private void ResetPositions()
@@ -126,11 +123,11 @@ namespace tactical.menu
 
 			for (int i = 0; i < hudItems.Length; i++)
 			{
-				RePositionItems(hudItems[i]);
+				RepositionItem(hudItems[i]);
 			}
 		}
 
-		private void RePositionItems(HUDItem item)
+		private void RepositionItem(HUDItem item)
 		{
 			// Offset is in world space, so it is added unrotated; it assumes the camera
 			// orientation matches the one used when it was saved.
@@ -146,9 +143,9 @@ namespace tactical.menu
 
 			float angle = Vector3.Angle(itemDirection, cameraDirection);
 
-			float rad = Mathf.Cos(angle * Mathf.Deg2Rad);
+			float cosAngle = Mathf.Cos(angle * Mathf.Deg2Rad);
 
-			float alpha = rad * distance;
+			float depth = cosAngle * distance;
 
 			Vector3 cameraPosition = camera.position;
 
@@ -156,7 +153,7 @@ namespace tactical.menu
 
 			float aspect = hudCamera.aspect;
 
-			float height = alpha * Mathf.Tan(vfov);
+			float height = depth * Mathf.Tan(vfov);
 			float width = height * aspect;
 
 			Vector3 anchorPoint = Vector3.zero;
@@ -166,32 +163,32 @@ namespace tactical.menu
 				case AnchorPoint.UpperLeft:
 					anchorPoint = cameraPosition - camera.right * width;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.UpperCenter:
 					anchorPoint = cameraPosition - camera.right * 0f;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.UpperRight:
 					anchorPoint = cameraPosition + camera.right * width;
 					anchorPoint += camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerLeft:
 					anchorPoint = cameraPosition - camera.right * width;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerCenter:
 					anchorPoint = cameraPosition + camera.right * 0f;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 				case AnchorPoint.LowerRight:
 					anchorPoint = cameraPosition + camera.right * width;
 					anchorPoint -= camera.up * height;
-					anchorPoint += camera.forward * (alpha);
+					anchorPoint += camera.forward * (depth);
 					break;
 			}
 

@@ -102,7 +102,7 @@ namespace tactical.menu
 								if (Input.GetTouch(i).phase == TouchPhase.Began)
 								{
 									RaycastHit hit;
-									Ray ray = hudCamera.ScreenPointToRay ((Vector3)Input.GetTouch(i).position);
+									Ray ray = hudCamera.ScreenPointToRay (Input.GetTouch(i).position);
 						       		// Raycasts only against the UI layer from the HUD camera; the
 						       		// knob needs a collider on that layer.
 						       		if (Physics.Raycast(ray, out hit, float.MaxValue, uiLayerMask))

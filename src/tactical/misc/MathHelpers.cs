@@ -10,11 +10,11 @@ namespace tactical.misc {
 			var AP = P - A;       //Vector from A to P   
 			var AB = B - A;       //Vector from A to B  
 
-			var magnitudeAB = AB.x * AB.x + AB.y * AB.y + AB.z * AB.z;     //Magnitude of AB vector (it's length squared)     
+			var sqrMagnitudeAB = AB.x * AB.x + AB.y * AB.y + AB.z * AB.z;     //Magnitude of AB vector (it's length squared)     
 			float ABAPproduct = AP.x * AB.x + AP.y * AB.y + AP.z * AB.z;    //The DOT product of a_to_p and a_to_b     
 			// E.g. A (0,0,0), B (10,0,0), P (3,5,0): dot 30, squared length 100, t 0.3, point
 			// (3,0,0).
-			float distance = ABAPproduct / magnitudeAB;                    //The normalized "distance" from a to your closest point  
+			float distance = ABAPproduct / sqrMagnitudeAB;                    //The normalized "distance" from a to your closest point  
 
 			if ( segmentClamp ) {
 				if ( distance < 0 ) {
@@ -25,9 +25,7 @@ namespace tactical.misc {
 				}
 			}
 
-			Vector3 pointOnSegment = A + AB * distance; //The closest point
-
-			return pointOnSegment;
+			return A + AB * distance; //The closest point
 		}
 
 		/// <summary>

@@ -274,9 +274,7 @@ namespace tactical.persistentstorage
 		/// <param name="key">Key.</param>
 		public static long GetLong(string key)
 		{
-			string longString = NPBinding.CloudServices.GetString(key);
-			long longValue = System.Convert.ToInt64(longString);
-			return longValue;
+			return System.Convert.ToInt64(NPBinding.CloudServices.GetString(key));
 		}
 
 		/// <summary>
@@ -379,7 +377,7 @@ namespace tactical.persistentstorage
 		/// <param name="value">Value.</param>
 		public static void SetInt(string key, int value)
 		{
-			NPBinding.CloudServices.SetLong(key, (long)value);	// Int is seem to be casted to long in Native Plugins and need this conversion
+			NPBinding.CloudServices.SetLong(key, value);	// Int is seem to be casted to long in Native Plugins and need this conversion
 		}
 		
 		/// <summary>
@@ -389,8 +387,7 @@ namespace tactical.persistentstorage
 		/// <param name="value">Value.</param>
 		public static void SetLong(string key, long value)
 		{
-			string longAsString = value.ToString();
-			NPBinding.CloudServices.SetString(key, longAsString);
+			NPBinding.CloudServices.SetString(key, value.ToString());
 		}
 
 		/// <summary>
@@ -400,7 +397,7 @@ namespace tactical.persistentstorage
 		/// <param name="value">Value.</param>
 		public static void SetFloat(string key, float value)
 		{
-			NPBinding.CloudServices.SetDouble(key, (double)value);		// Floats are seem to be casted to double and need this conversion
+			NPBinding.CloudServices.SetDouble(key, value);		// Floats are seem to be casted to double and need this conversion
 		}
 		
 		/// <summary>

@@ -643,7 +643,7 @@ namespace tactical.persistentstorage
 			// newer even though both hold the same progress.
 			LocalDataHandler.TimeStamp = DateTime.Now;
 		
-			if ((bool)tactical.menu.pinch.PinchSystem.Instance && tactical.menu.pinch.PinchSystem.Instance.enabled) {
+			if (tactical.menu.pinch.PinchSystem.Instance && tactical.menu.pinch.PinchSystem.Instance.enabled) {
 				tactical.menu.pinch.PinchSystem.Instance.SaveToCloud ();
 			}
 		
@@ -1110,9 +1110,7 @@ namespace tactical.persistentstorage
 			// A save file made by CreateSaveFile stores a timestamp of 0 ticks, which loads here
 			// as the smallest DateTime. Any real cloud timestamp then compares as newer, so fresh
 			// default data never overwrites existing cloud progress in the timestamp comparison.
-			DateTime timestamp = new DateTime (savedTimestamp);
-		
-			LocalDataHandler.TimeStamp = timestamp;
+			LocalDataHandler.TimeStamp = new DateTime (savedTimestamp);
 		
 			Debug.Log ("LoadSave: Local data loaded with timestamp: " + LocalDataHandler.TimeStamp);
 

@@ -97,9 +97,7 @@ namespace tactical.storeandaccount
 
             currentDate = DateTime.Now;
 
-            TimeSpan difference = currentDate.Subtract(oldDate);
-
-            timeDifference = difference.TotalSeconds;
+            timeDifference = currentDate.Subtract(oldDate).TotalSeconds;
 
             timer += timeDifference;
 
