@@ -12,6 +12,6 @@ public enum eAchivementType
 	ScannerUsed,
 	EnemiesKilled,
 	WeapondsMaxUpgraded,
-	// Index 8: the rifle store reads GamePlayerStats.AchivementValueList[8] after counting a gun.
+	// Index 8: the rifle store reads this counter after counting a gun.
 	GunCollected,
 }

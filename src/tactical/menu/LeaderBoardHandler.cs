@@ -77,7 +77,7 @@ namespace tactical.menu
 			Debug.Log ("Leaderboard: Signed in");
 
 			// Nothing is set up on non-mobile platforms, so the static calls need a mobile build.
-			leaderboards = new Leaderboard[2];
+			leaderboards = new Leaderboard[(int)LeaderboardType.LEADERBOARD_COUNT];
 
 			// The stored selection is cast directly and must lie between 0 and 6 to index
 			// leaderboardIds.

@@ -946,7 +946,7 @@ namespace tactical.menu
                         AchivementPollingStation.instance.IncreaseAchivemenCounter(
                             eAchivementType.GunCollected);
 
-                        GamePlayerStats.AchivementValueList[8] = GamePlayerStats.AchivementValueList[8];
+                        GamePlayerStats.AchivementValueList[(int)eAchivementType.GunCollected] = GamePlayerStats.AchivementValueList[(int)eAchivementType.GunCollected];
 
                         UpdateWeaponScreen();
 

@@ -143,8 +143,8 @@ namespace tactical.menu.sniper
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;
 
-            // Players still below tutorial stage 250 never see the ad button.
-            if (GamePlayerStats.TutorialStage < 250)
+            // Players who have not finished the menu tutorial never see the ad button.
+            if (!MenuTutorial.TutorialDoneStatic())
             {
                 watchAdButton.gameObject.SetActive(false);
             }
