@@ -120,18 +120,18 @@ namespace tactical.menu
 				// yellow and 132 is red.
 				if (enemyHealth <= totalDamage)
 				{
-					descriptionText.text += "<color=#5AFFA0FF>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
+					descriptionText.text += "<color=#5AFFA0FF>" + ((int)totalDamage).ToString() + "</Color>";
 				}
 				else if (enemyHealth > totalDamage && enemyHealth < totalDamage * 1.1f)
 				{
-					descriptionText.text += "<color=#f4e842>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
+					descriptionText.text += "<color=#f4e842>" + ((int)totalDamage).ToString() + "</Color>";
 				}
 				else
 				{
 					startButton.SetActive(false);
 					goToWeaponStoreButton.SetActive(true);
 
-					descriptionText.text += "<color=#f44441>" + ((int)(baseDamage + techBonusDamage)).ToString() + "</Color>";
+					descriptionText.text += "<color=#f44441>" + ((int)totalDamage).ToString() + "</Color>";
 				}
 			}
 			else
